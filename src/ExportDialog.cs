@@ -11,6 +11,7 @@ using Chart;
 using RemoteTester;
 using I2C_ScriptEngine;
 using System.Xml;
+using Point = System.Drawing.Point;
 #endregion
 
 namespace USBtoI2C

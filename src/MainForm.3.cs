@@ -4,11 +4,8 @@ using System.Windows.Forms;
 using System.Diagnostics;
 
 
-using Communications;
 using RemoteTester;
-using UsbI2cIo;
 using I2C_ScriptEngine;
-using USBI2C;
 
 using Microsoft.Win32;
 

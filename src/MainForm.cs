@@ -6,7 +6,6 @@ using PortLibrary;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using ScriptEngine;
 using Microsoft.Win32;
 using System.Diagnostics;
 using Chart;
@@ -718,7 +717,7 @@ namespace USBtoI2C
              * Next we check PD50 pre-SP5 is running.
              */
 
-            Process[] processes = Process.GetProcessesByName("PSoCDesigner");
+            Process[] processes = System.Diagnostics.Process.GetProcessesByName("PSoCDesigner");
             if (processes.Length <= 0) {
                 return false;
             }

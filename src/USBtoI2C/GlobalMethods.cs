@@ -129,7 +129,7 @@ namespace USBtoI2C
             return mColors;
         }
 
-        public static String ColorToString (RemoteTester.enumColors Color)
+        public static String ColorToString (global::RemoteTester.enumColors Color)
         {
 
             String mColors = sColors[0];

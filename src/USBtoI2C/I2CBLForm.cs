@@ -615,7 +615,7 @@ namespace USBtoI2C
                 RefreshControls();                
                 while ((cmdNo < totalCmdCount) && !aborted && !NACKED)
                 {
-                    CmdResult cmdRes = ScriptEngine.RunScript(commandsList[cmdNo], 1, 0);                    
+                    RunResult cmdRes = ScriptEngine.RunScript(commandsList[cmdNo], 1, 0);                    
                     if (cmdRes.result != -2)
                     {
                         while (ScriptEngine.IsBusy())

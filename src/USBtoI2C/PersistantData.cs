@@ -140,7 +140,7 @@ namespace USBtoI2C
 
 			StringBuilder local = new StringBuilder((int)bytesReturned);
 			for (int i = 0; i < (bytesReturned - 1); i++)
-				local.Append((char)Marshal.ReadByte(new IntPtr((pReturnedString.ToInt32() + i))));
+				local.Append((char)Marshal.ReadByte(new IntPtr((pReturnedString.ToInt64() + i))));
 
 			Marshal.FreeCoTaskMem(pReturnedString);
 

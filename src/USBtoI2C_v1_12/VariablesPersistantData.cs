@@ -269,7 +269,7 @@ namespace USBtoI2C
 
             for (int i = 0; i < bytesReturned - 1; ++i)
                 builder.Append((char)Marshal
-                    .ReadByte(new IntPtr((uint)pReturnedString + (uint)i)));
+                    .ReadByte(new IntPtr((long)pReturnedString + i)));
 
             Marshal.FreeCoTaskMem(pReturnedString);
             String ss = builder.ToString();

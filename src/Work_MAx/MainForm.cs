@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using PortLibrary;
 using I2C_ScriptEngine;
 using Chart;
+using Point = System.Drawing.Point;
 
 namespace USBtoI2C
 {
@@ -17,54 +18,28 @@ namespace USBtoI2C
 
         #region Local Variables
 
-        private       IPort                  m_port;
-        private		Cache		cache;					// Применяется IActions	//
-        private		string		m_sLastError;			// Применяется IActions	//
 
         #endregion
 
         #region System
 
-		private CScriptEngine		ScriptEngine;		// Применяется IActions	//
-		VarSettingsForm theVarSettingsForm;				// Применяется IActions	//
-		I2CBLForm		I2CBootLoaderForm;				// Применяется IActions	//
-		Log				logSystem;						// Применяется IActions	//
 
-		GUI_Status		guiStatusNow;
 
         #endregion System
 
         #region Different Controls
 
-		private CheckBox checkBoxSendAllStrings;
-		private NumericUpDown numericUpDownRepeatCount;
-		private NumericUpDown numericUpDownScanPeriod;
-		private System.Windows.Forms.ToolTip toolTip;
-		private System.Windows.Forms.RichTextBox richTextBoxInput;
-		private RichTextBox richTextBoxOutput;
-		private ChartFlag chart;
-		private RadioButton rbNormal;
-		private RadioButton rbHight;
-		private RichTextBox rtbDataCollector;
-		private Label labelFName;
 
-        AboutBox		theAboutBox;					// Применяется IActions	//
-        ExportDialog	theExportDialog;				// Применяется IActions	//
-        FlagsChartSettingsForm  flagsChartSettingsForm; // Применяется IActions	//
-        ProtocolConfig ProtocolConfigForm;
 
         #endregion Different Controls
 
         #region Command Interface
 
-        ConfigData g_VarStruct;
-        ConfigData CopyOfGVarStruct;
      
         #endregion  Command Interface
         
         #region IMessageFilter
 
-        private	Control		ct;
 
         #endregion  IMessageFilter
 

@@ -512,6 +512,9 @@ namespace USBtoI2C
                     break;
 
                 case enumCmdType.CMD_RESET:
+                case enumCmdType.I2C:
+                case enumCmdType.SPI:
+                case enumCmdType.RX8:
                     break;
 
                 default:
@@ -558,7 +561,7 @@ namespace USBtoI2C
             int[] indexes = null;
             int variablesCount = g_VarStruct.GetActiveVarsCount();
 
-            g_VarStruct.GetIndexTable(out indexes);
+            g_VarStruct.GetIndexTable(ref indexes);
 
             bool empty_list;
 
@@ -858,7 +861,7 @@ namespace USBtoI2C
             int[] fX = new int[1];
             Chart.Point[] fp = new Chart.Point[1];
             fp[0] = new Chart.Point();
-            g_VarStruct.GetAuxIndexTable(out indexes);
+            g_VarStruct.GetAuxIndexTable(ref indexes);
 
             if (AddRowMode)
             {

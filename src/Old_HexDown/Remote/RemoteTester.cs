@@ -228,7 +228,7 @@ namespace USBtoI2C
         {
             if (!IsConnected() || IsBusy())
                 return -1;
-            formMain.actSetVoltageSource(source);
+            formMain.actSetVoltageSource((PortLibrary.enum_Voltages)source);
             return 0;
         }
 
@@ -246,7 +246,7 @@ namespace USBtoI2C
         {
             if (!IsConnected() || IsBusy())
                 return -1;
-            formMain.actSetI2CSpeed(speed);
+            formMain.actSetI2CSpeed((PortLibrary.enum_I2CSpeed)speed);
             return 0;
         }
 

@@ -905,7 +905,7 @@ namespace USBtoI2C
             return 0;
         }
 
-        public int SetVarType(int index, RemoteTester.enumType type)
+        public int SetVarType(int index, global::RemoteTester.enumType type)
         {
             if (index < 0 || index > 31)
                 return -1;

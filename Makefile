@@ -1,0 +1,25 @@
+# build: the program and its Mono stand-ins into build/
+# test:  the tests under Mono and Xvfb
+# run:   the program under Mono (needs a display, or: xvfb-run -a make run)
+OUT = build
+XUNIT = $(HOME)/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+
+.PHONY: build test run
+
+build:
+	dotnet build src/USBtoI2C.csproj -c Release -o $(OUT)
+	$(MAKE) OUT=$(OUT) native
+
+native:
+	gcc -O2 -shared -fPIC -o $(OUT)/libkernel32.so stubs/win32/kernel32.c
+	gcc -O2 -shared -fPIC $$(pkg-config --cflags mono-2) -o $(OUT)/libuser32.so stubs/win32/user32.c
+	gcc -O2 -shared -fPIC -o $(OUT)/libgdi32.so stubs/win32/gdi32.c -l:libgdiplus.so.0
+
+test:
+	dotnet build tests/USBtoI2C.Tests.csproj -c Release -o $(OUT)/tests
+	$(MAKE) OUT=$(OUT)/tests native
+	cd $(OUT)/tests && XDG_DATA_HOME=$(CURDIR)/$(OUT)/tests/home USBTOI2C_OUTBOX=$(CURDIR)/$(OUT)/tests/outbox \
+		xvfb-run -a mono $(XUNIT) USBtoI2C.Tests.dll -parallel none
+
+run: build
+	cd $(OUT) && mono USBtoI2C.exe $(SCRIPT)
