@@ -18,8 +18,9 @@ native:
 test:
 	dotnet build tests/USBtoI2C.Tests.csproj -c Release -o $(OUT)/tests
 	$(MAKE) OUT=$(OUT)/tests native
+	rm -rf $(OUT)/tests/home $(OUT)/tests/outbox
 	cd $(OUT)/tests && XDG_DATA_HOME=$(CURDIR)/$(OUT)/tests/home USBTOI2C_OUTBOX=$(CURDIR)/$(OUT)/tests/outbox \
-		xvfb-run -a mono $(XUNIT) USBtoI2C.Tests.dll -parallel none
+		xvfb-run -a mono $(XUNIT) USBtoI2C.Tests.dll -parallel none -noshadow -appdomains denied
 
 run: build
 	cd $(OUT) && mono USBtoI2C.exe $(SCRIPT)
