@@ -13,10 +13,11 @@ namespace USBtoI2C.Tests
     public class AppFixture : IDisposable
     {
         public MainForm Form;
+        private Thread ui;
 
         public AppFixture()
         {
-            Thread ui = new Thread(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, null));
+            ui = new Thread(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, null));
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
             ui.Start();
@@ -97,6 +98,9 @@ namespace USBtoI2C.Tests
 
         public void Dispose()
         {
+            // closed as the user closes it, so that Application.Run ends before the runner exits
+            Ui(() => Form.Close());
+            ui.Join(30000);
         }
     }
 
