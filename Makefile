@@ -8,6 +8,7 @@ XUNIT = $(HOME)/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.con
 
 build:
 	dotnet build src/USBtoI2C.csproj -c Release -o $(OUT)
+	mcs -out:$(OUT)/RemoteClient.exe -r:$(OUT)/USBtoI2C.exe -r:System.Runtime.Remoting examples/RemoteClient.cs
 	$(MAKE) OUT=$(OUT) native
 
 native:
@@ -18,8 +19,9 @@ native:
 test:
 	dotnet build tests/USBtoI2C.Tests.csproj -c Release -o $(OUT)/tests
 	$(MAKE) OUT=$(OUT)/tests native
-	rm -rf $(OUT)/tests/home $(OUT)/tests/outbox
-	cd $(OUT)/tests && XDG_DATA_HOME=$(CURDIR)/$(OUT)/tests/home USBTOI2C_OUTBOX=$(CURDIR)/$(OUT)/tests/outbox \
+	rm -rf $(OUT)/tests/home $(OUT)/tests/outbox $(OUT)/tests/tmp && mkdir -p $(OUT)/tests/tmp
+	cd $(OUT)/tests && XDG_DATA_HOME=$(CURDIR)/$(OUT)/tests/home/data USBTOI2C_OUTBOX=$(CURDIR)/$(OUT)/tests/outbox \
+		TMPDIR=$(CURDIR)/$(OUT)/tests/tmp \
 		xvfb-run -a mono $(XUNIT) USBtoI2C.Tests.dll -parallel none -noshadow -appdomains denied
 
 run: build

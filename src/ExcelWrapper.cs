@@ -1,6 +1,7 @@
 #region Using Directives
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -39,7 +40,8 @@ namespace USBtoI2C
             return book.GetSheetAt(book.ActiveSheetIndex);
         }
 
-        // Fills the cells from A1 on: strings as text, numbers as numbers, null cells left empty
+        // Fills the cells from A1 on: numbers and strings that read as numbers (as Excel takes a value set
+        // through automation) as numbers, other strings as text, null cells left empty
         public void SetRange(object sheet, int rows, int cols, object[,] values)
         {
             ISheet s = (ISheet)sheet;
@@ -52,10 +54,13 @@ namespace USBtoI2C
                     if (value == null)
                         continue;
                     ICell cell = row.GetCell(c) ?? row.CreateCell(c);
-                    if (value is string)
-                        cell.SetCellValue((string)value);
-                    else
+                    double number;
+                    if (!(value is string))
                         cell.SetCellValue(Convert.ToDouble(value));
+                    else if (double.TryParse((string)value, NumberStyles.Float, CultureInfo.CurrentCulture, out number))
+                        cell.SetCellValue(number);
+                    else
+                        cell.SetCellValue((string)value);
                 }
             }
         }

@@ -282,6 +282,7 @@ namespace USBtoI2C
                                               ref StartPos, ref EndPos, ref Line, ref Syntax);
 
                             Index = richTextBoxInput.Find(CommandName, StartLine, RichTextBoxFinds.MatchCase);
+                            if (Index >= 0) richTextBoxInput.Select(Index, CommandName.Length); // Mono's Find does not select
                             StartLine = Index + CommandName.Length;
                             if (Type == LexemType.ERROR)
                             {

@@ -591,7 +591,7 @@ namespace USBtoI2C
             // 
             this.toolStripStatusLabelSyntax.AutoSize = false;
             this.toolStripStatusLabelSyntax.Name = "toolStripStatusLabelSyntax";
-            this.toolStripStatusLabelSyntax.Size = new System.Drawing.Size(170, 17);
+            this.toolStripStatusLabelSyntax.Size = new System.Drawing.Size(240, 17);
             this.toolStripStatusLabelSyntax.Text = "  Syntax : OK";
             this.toolStripStatusLabelSyntax.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -13,20 +15,35 @@ namespace USBtoI2C.Tests
     public class AppFixture : IDisposable
     {
         public MainForm Form;
-        private Thread ui;
+        private Thread m_ui;
 
         public AppFixture()
         {
-            ui = new Thread(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, null));
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
+            Start();
+        }
+
+        /// <summary> Runs the entry point on a new STA thread and waits until its window has loaded </summary>
+        private void Start()
+        {
+            MainForm previous = Form;
+            m_ui = new Thread(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, null));
+            m_ui.SetApartmentState(ApartmentState.STA);
+            m_ui.IsBackground = true;
+            m_ui.Start();
             FieldInfo frmMain = typeof(MainForm).Assembly.GetType("USBtoI2C.Program").GetField("frmMain");
-            WaitFor(() => (Form = frmMain.GetValue(null) as MainForm) != null && Form.IsHandleCreated && Form.Visible, 60000);
+            WaitFor(() => (Form = frmMain.GetValue(null) as MainForm) != null && Form != previous && Form.IsHandleCreated && Form.Visible, 60000);
             // Load has ended once the bridge list is filled and the queued messages are handled
             WaitFor(() => Ui(() => Get<ListBox>("listBoxBridges").Items.Count) > 0, 60000);
             Thread.Sleep(1500);
             Ui(() => Form.ClearEditor());
+        }
+
+        /// <summary> Closes the main window as the user does (its FormClosed handler saves), then starts the program again </summary>
+        public void Restart()
+        {
+            Ui(() => Form.Close());
+            Assert.True(m_ui.Join(30000), "the program did not end");
+            Start();
         }
 
         public void Ui(Action action)
@@ -64,6 +81,12 @@ namespace USBtoI2C.Tests
                 if (power == 0)
                     Form.actTogglePower();
             });
+            // the window takes the new state on its status timer; Send, Repeat, List and To File ask the user while it shows no power
+            WaitFor(() => Ui(() =>
+            {
+                object status = typeof(MainForm).GetField("guiStatusNow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+                return (Power)status.GetType().GetField("Power").GetValue(status) == Power.POWERED;
+            }), 5000);
         }
 
         /// <summary> Puts a script in the editor and sends all of its lines, then waits for the run to end </summary>
@@ -96,11 +119,58 @@ namespace USBtoI2C.Tests
             }
         }
 
+        /// <summary> Starts a UI action that opens a modal window (BeginInvoke, as ShowDialog blocks) and returns that window </summary>
+        public Form StartModal(Action action)
+        {
+            Form.BeginInvoke(action);
+            Form modal = null;
+            WaitFor(() => (modal = Ui(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Form && f.Visible && f.Modal))) != null, 15000);
+            return modal;
+        }
+
+        /// <summary> The text of a message box Mono shows (its form paints it from a private field), then the box is closed </summary>
+        public string CloseMessageBox(Form box)
+        {
+            string text = string.Join("\n", box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)));
+            Ui(() => box.Close());
+            WaitIdle();
+            return box.Text + "\n" + text;
+        }
+
+        /// <summary>
+        /// Answers a file dialog as a user does: the home folder chosen in its places bar (Mono's dialog refuses to
+        /// leave a folder that no longer exists, such as a remembered temporary one), the file name typed, then
+        /// Open or Save pressed
+        /// </summary>
+        public void ChooseFile(Form dialog, string path)
+        {
+            Ui(() =>
+            {
+                Control home = ControlsOf(dialog).First(c => c.Text == "Personal");
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(home, new object[] { EventArgs.Empty });
+                ControlsOf(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            });
+            Form.BeginInvoke((Action)(() => ControlsOf(dialog).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick()));
+            WaitFor(() => !Ui(() => dialog.Visible), 15000);
+            WaitIdle();
+        }
+
+        private static IEnumerable<Control> ControlsOf(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in ControlsOf(c))
+                    yield return child;
+            }
+        }
+
         public void Dispose()
         {
             // closed as the user closes it, so that Application.Run ends before the runner exits
             Ui(() => Form.Close());
-            ui.Join(30000);
+            m_ui.Join(30000);
         }
     }
 

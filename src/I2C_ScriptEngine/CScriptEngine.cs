@@ -11,7 +11,7 @@
 //   ; comment              to the end of the line
 // The script is compiled (lexed and checked) on the caller's thread, then runs on a worker thread.
 // RunScript: result 0 = started, -1 = syntax error at RowPos:ColPos (1-based), -2 = nothing to run or busy.
-// Each executed command goes to ILog.AppendCommand ([delay] lines report nothing); the run ends with
+// Each executed command goes to ILog.AppendCommand ([delay] too, as a no-op CMD_START); the run ends with
 // ExecutionDone(hr, error): 0, a bridge error (< 0) or -100 after Stop(). A NACK is not an error.
 using System;
 using System.Collections.Generic;
@@ -117,10 +117,16 @@ namespace I2C_ScriptEngine
             return m_fBusy;
         }
 
+        // Stops the run; one that comes while a run reports its end stops the next run (a script run line by line)
         public void Stop()
         {
-            m_fStop = true;
-            m_stopEvent.Set();
+            lock (m_lock)
+            {
+                if (!m_fBusy)
+                    return;
+                m_fStop = true;
+                m_stopEvent.Set();
+            }
         }
 
         public int GetLastResult()
@@ -171,8 +177,6 @@ namespace I2C_ScriptEngine
             CmdInfo last = null;
             foreach (CmdInfo cmd in program)
             {
-                if (cmd is CmdDelay)
-                    continue;
                 if (last != null)
                     last.NewLine = last.m_line != cmd.m_line;
                 last = cmd;
@@ -200,8 +204,6 @@ namespace I2C_ScriptEngine
                     return false;
                 m_fBusy = true;
             }
-            m_fStop = false;
-            m_stopEvent.Reset();
             Thread worker = new Thread(() => Run(program, repeatCount, scanPeriod));
             worker.IsBackground = true;
             worker.Start();
@@ -229,8 +231,6 @@ namespace I2C_ScriptEngine
                         hr = Execute(cmd, out err);
                         if (hr < 0)
                             break;
-                        if (cmd is CmdDelay)
-                            continue;
                         cmd.timeStamp = (m_axisX == enumAxisXUnits.eTime) ? (uint)clock.ElapsedMilliseconds : pass;
                         if (m_log != null)
                             m_log.AppendCommand(cmd);
@@ -243,6 +243,8 @@ namespace I2C_ScriptEngine
                     hr = E_STOPPED;
                     err = "Stopped by user";
                 }
+                m_fStop = false;
+                m_stopEvent.Reset();
                 m_lastResult = hr;
                 if (m_log != null)
                     m_log.ExecutionDone(hr, err);

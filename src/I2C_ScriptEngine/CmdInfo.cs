@@ -101,6 +101,7 @@ namespace I2C_ScriptEngine
         public enumSpeed speed;
     }
 
+    // [delay=N]: m_type stays CMD_START, so the log shows it without any action
     internal class CmdDelay : CmdInfo
     {
         public int ms;

@@ -6,11 +6,16 @@ namespace USBtoI2C
     {
         #region --- CScriptEngine log ---
 
+        // One script line per run: its last command advances the download; a NACK stops the run (hr -100)
         private void _AppendCommand(CmdInfo cmdInfo)
         {
-            cmdNo++;
-            if (IsNACKED(cmdInfo, out strNACKedInfo))
+            if (cmdInfo.NewLine)
+                cmdNo++;
+            if (cmdInfo is CommandInfoI2C && IsNACKED(cmdInfo, out strNACKedInfo))
+            {
                 NACKED = true;
+                ScriptEngine.Stop();
+            }
             UpdateProgressBar(cmdNo, totalCmdCount);
         }
 

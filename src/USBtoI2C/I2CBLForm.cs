@@ -632,6 +632,7 @@ namespace USBtoI2C
                 }
                 if (NACKED || aborted) fError = true;
                 SetBusyBLState(false);
+                RefreshControls();
             }
             fChange = true;
             Application.DoEvents();

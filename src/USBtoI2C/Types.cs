@@ -33,7 +33,7 @@ namespace USBtoI2C
 
 	public enum enumBootloaderType { HW, SW }
 
-	public enum enumStatusBar { BUSY, PASS, FAIL }
+	public enum enumStatusBar { NONE, BUSY, PASS, FAIL }   // NONE: no download yet (painted "--------")
 
 	public enum fType { Bootldr, MailBox }
 

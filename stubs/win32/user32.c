@@ -3,7 +3,11 @@
  * (System.Windows.Forms.Control.FromHandle). GetWindowTextLength/GetWindowText count line breaks as
  * CRLF as Windows does; SendMessage answers EM_LINEINDEX, other messages (redraw, event mask, scroll
  * position) do nothing and return 0; Get/SetWindowPlacement map to the Form's bounds and WindowState;
- * GetSystemMenu/EnableMenuItem do nothing (Mono cannot grey the close box alone). */
+ * GetSystemMenu/EnableMenuItem do nothing (Mono cannot grey the close box alone). The clipboard calls keep
+ * a process-local clipboard (Windows Forms' own Clipboard is separate): it holds the data handles it is given
+ * and releases metafiles (CF_ENHMETAFILE) through libgdi32.so's DeleteEnhMetaFile when emptied. */
+#define _GNU_SOURCE
+#include <dlfcn.h>
 #include <stdint.h>
 #include <string.h>
 #include <mono/metadata/appdomain.h>
@@ -14,6 +18,8 @@
 
 #define API __attribute__((visibility("default")))
 #define EM_LINEINDEX 0xBB
+#define CF_ENHMETAFILE 14
+#define CF_MAX 32
 
 typedef struct { int32_t x, y; } POINT;
 typedef struct { int32_t left, top, right, bottom; } RECT;
@@ -85,13 +91,13 @@ API int GetWindowTextLength(void *hwnd)
 {
     MonoString *s = window_text(hwnd);
     mono_unichar2 *c;
-    int i, n;
+    int i, n, len;
 
     if (s == NULL)
         return 0;
     c = mono_string_chars(s);
-    n = mono_string_length(s);
-    for (i = 0; i < n; i++)
+    n = len = mono_string_length(s);
+    for (i = 0; i < len; i++)
         if (c[i] == '\n' && (i == 0 || c[i - 1] != '\r'))
             n++;
     return n;
@@ -201,4 +207,63 @@ API int EnableMenuItem(void *menu, uint32_t item, uint32_t enable)
     (void)item;
     (void)enable;
     return 0;
+}
+
+/* Clipboard */
+
+static int clip_open;
+static void *clip_data[CF_MAX];             /* by format */
+
+API int OpenClipboard(void *hwnd)
+{
+    (void)hwnd;
+    if (clip_open)
+        return 0;
+    clip_open = 1;
+    return 1;
+}
+
+/* DeleteEnhMetaFile of libgdi32.so, which lies beside this library */
+static int delete_enh_metafile(void *hemf)
+{
+    static int (*delete_emf)(void *);
+    Dl_info self;
+    char path[4096], *name;
+    void *gdi32;
+
+    if (delete_emf == NULL && dladdr((void *)delete_enh_metafile, &self) != 0 && strlen(self.dli_fname) < sizeof(path) - 16)
+    {
+        strcpy(path, self.dli_fname);
+        name = strrchr(path, '/');
+        strcpy(name != NULL ? name + 1 : path, "libgdi32.so");
+        if ((gdi32 = dlopen(path, RTLD_LAZY)) != NULL)
+            delete_emf = (int (*)(void *))dlsym(gdi32, "DeleteEnhMetaFile");
+    }
+    return delete_emf != NULL && delete_emf(hemf);
+}
+
+API int EmptyClipboard(void)
+{
+    if (!clip_open)
+        return 0;
+    if (clip_data[CF_ENHMETAFILE] != NULL)
+        delete_enh_metafile(clip_data[CF_ENHMETAFILE]);
+    memset(clip_data, 0, sizeof(clip_data));
+    return 1;
+}
+
+API void *SetClipboardData(uint32_t format, void *data)
+{
+    if (!clip_open || format >= CF_MAX)
+        return NULL;
+    clip_data[format] = data;
+    return data;
+}
+
+API int CloseClipboard(void)
+{
+    if (!clip_open)
+        return 0;
+    clip_open = 0;
+    return 1;
 }

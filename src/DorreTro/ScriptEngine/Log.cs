@@ -678,7 +678,10 @@ namespace USBtoI2C
         {
             CmdInfo clonedCmdInfo = new CmdInfo();
             cmdInfo.Clone(out clonedCmdInfo);
-            _AppendCommand(clonedCmdInfo);
+            if (logMode == LogMode.SINGLE && Sender.InvokeRequired) // the transcript is written on the window's thread
+                Sender.Invoke(new Action<CmdInfo>(_AppendCommand), clonedCmdInfo);
+            else
+                _AppendCommand(clonedCmdInfo);
         }
 
         public void UpdateStatusStripInfo(string text)
@@ -1185,6 +1188,7 @@ namespace USBtoI2C
 
         private void _ExecutionDone(int hr, string strError)
         {
+            TimerUpdateLogsOutput(null, null);
             if (!SUCCEEDED(hr) && hr != -100)
             {
                 PumpingQueue();
