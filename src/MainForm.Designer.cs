@@ -78,7 +78,7 @@ namespace USBtoI2C
             this.tabControl = new System.Windows.Forms.TabControl();
             this.tabPageEditor = new System.Windows.Forms.TabPage();
             this.splitContainer = new System.Windows.Forms.SplitContainer();
-            this.richTextBoxInput = new System.Windows.Forms.RichTextBox();
+            this.richTextBoxInput = new ScriptRichTextBox();
             this.inputWindowMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.insertCommandToolStripMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.insertRowAboveToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();

@@ -165,6 +165,42 @@ namespace USBtoI2C.Tests
         }
 
         [Fact]
+        public void BackspaceAtTheEndOfAColouredLineRepaintsTheEditor()
+        {
+            RichTextBox input = Control<RichTextBox>("richTextBoxInput");
+            Exception painting = null;
+            System.Threading.ThreadExceptionEventHandler caught = (s, e) => painting = e.Exception;
+            Application.ThreadException += caught;
+            string text;
+            try
+            {
+                text = app.Ui(() =>
+                {
+                    app.Form.ClearEditor();
+                    input.Focus();
+                    foreach (char c in "r 08 x x p")
+                        input.SelectedText = c.ToString();
+                    MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+                    for (int i = 0; i < 3; i++)
+                    {
+                        // the keyboard's Backspace: key down, then its character; then the paint that threw
+                        wndProc.Invoke(input, new object[] { Message.Create(input.Handle, 0x100, (IntPtr)Keys.Back, IntPtr.Zero) });
+                        wndProc.Invoke(input, new object[] { Message.Create(input.Handle, 0x102, (IntPtr)'\b', IntPtr.Zero) });
+                        input.Refresh();
+                    }
+                    return input.Text;
+                });
+            }
+            finally
+            {
+                Application.ThreadException -= caught;
+            }
+            Assert.Null(painting);
+            Assert.Equal("r 08 x ", text);
+            app.Ui(() => app.Form.ClearEditor());
+        }
+
+        [Fact]
         public void EditorMenuInsertsRowsAndCommandsAndCutsPastesAndClears()
         {
             RichTextBox input = Control<RichTextBox>("richTextBoxInput");

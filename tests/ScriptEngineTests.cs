@@ -58,6 +58,7 @@ namespace USBtoI2C.Tests
             ConfigData vars = app.Get<ConfigData>("g_VarStruct");
             Assert.Equal(0x1234, app.Ui(() => vars.GetValue(0)));
             Assert.Equal(3, app.Ui(() => app.Get<Log>("logSystem").GetDataTableRowsCount()));
+            Assert.Contains("34+ 12+ p\nw 08+ 40+ p r 08+", app.Output);
             Bench.DefineVars(app, 0);
         }
 

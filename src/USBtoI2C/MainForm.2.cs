@@ -132,9 +132,7 @@ namespace USBtoI2C
         private void AddEnterToLog()
         {
             this.richTextBoxOutput.ReadOnly = false;
-            IntPtr hText = this.richTextBoxOutput.Handle;
-            int len = GetWindowTextLength(hText);
-            this.richTextBoxOutput.Select(len - this.richTextBoxOutput.Lines.Length + 1, 0);
+            this.richTextBoxOutput.Select(this.richTextBoxOutput.TextLength, 0);
             this.richTextBoxOutput.SelectedText = "\r\n";
             this.richTextBoxOutput.ReadOnly = true;
         }
@@ -142,9 +140,7 @@ namespace USBtoI2C
         private void RemoveEnterFromLog()
         {
             this.richTextBoxOutput.ReadOnly = false;
-            IntPtr hText = this.richTextBoxOutput.Handle;
-            int len = GetWindowTextLength(hText);
-            this.richTextBoxOutput.Select(len - this.richTextBoxOutput.Lines.Length, 1);
+            this.richTextBoxOutput.Select(this.richTextBoxOutput.TextLength - (this.richTextBoxOutput.Text.EndsWith("\r\n") ? 2 : 1), 2);
             this.richTextBoxOutput.SelectedText = "";
             this.richTextBoxOutput.ReadOnly = true;
         }
