@@ -404,6 +404,7 @@ namespace USBtoI2C.Tests
 
                 app.Ui(() => Control<ToolStripMenuItem>("clearWaveformToolStripMenuItem").PerformClick());
                 Assert.Equal(0, app.Ui(() => Control<DataGridView>("dgvCollector").Rows.Count));
+                Assert.Equal(0, app.Ui(() => chart.GetPointCountMax()));
             }
             finally
             {

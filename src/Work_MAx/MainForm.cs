@@ -189,6 +189,7 @@ namespace USBtoI2C
         public void actClearWaveForm()
         {
             logSystem.ClearTableLog();
+            logSystem.ClearChartLog();
             logSystem.ClearFlagsChartLog();
         }
 
