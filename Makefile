@@ -2,7 +2,7 @@
 # test:  the tests under Mono and Xvfb
 # run:   the program under Mono (needs a display, or: xvfb-run -a make run)
 OUT = build
-XUNIT = $(shell dotnet nuget locals global-packages -l | sed "s/^global-packages: //")xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+XUNIT = $(shell DOTNET_NOLOGO=1 dotnet nuget locals global-packages -l | sed -n "s/^global-packages: //p")xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 
 .PHONY: build test run
 
