@@ -4,7 +4,7 @@
 OUT = build
 XUNIT = $(shell DOTNET_NOLOGO=1 dotnet nuget locals global-packages -l | sed -n "s/^global-packages: //p")xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 
-.PHONY: build test run
+.PHONY: build native test run
 
 build:
 	dotnet build src/USBtoI2C.csproj -c Release -o $(OUT)
