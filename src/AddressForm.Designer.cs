@@ -30,7 +30,6 @@ namespace USBtoI2C
             this.labelAddress.AutoSize = true;
             this.labelAddress.Location = new System.Drawing.Point(12, 16);
             this.labelAddress.Name = "labelAddress";
-            this.labelAddress.Size = new System.Drawing.Size(180, 13);
             this.labelAddress.Text = "I2C address (7-bit, hex):";
             // 
             // nudAddress

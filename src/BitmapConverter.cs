@@ -127,16 +127,12 @@ namespace USBtoI2C
         // 5 bits red and blue, greenBits (5 or 6) green
         private Bitmap Get16BitBitmap(Bitmap src, PixelFormat format, int greenBits)
         {
-            if (m_fMono)
+            return ConvertBitmap(src, m_fMono ? PixelFormat.Format24bppRgb : format, m_fMono ? 24 : 16, null, delegate(int argb)
             {
-                return ConvertBitmap(src, PixelFormat.Format24bppRgb, 24, null, delegate(int argb)
-                {
-                    return (Expand((argb >> 19) & 0x1F, 5) << 16) | (Expand((argb >> (16 - greenBits)) & ((1 << greenBits) - 1), greenBits) << 8) | Expand((argb >> 3) & 0x1F, 5);
-                });
-            }
-            return ConvertBitmap(src, format, 16, null, delegate(int argb)
-            {
-                return (((argb >> 19) & 0x1F) << (5 + greenBits)) | (((argb >> (16 - greenBits)) & ((1 << greenBits) - 1)) << 5) | ((argb >> 3) & 0x1F);
+                int r = (argb >> 19) & 0x1F, g = (argb >> (16 - greenBits)) & ((1 << greenBits) - 1), b = (argb >> 3) & 0x1F;
+                if (m_fMono)
+                    return (Expand(r, 5) << 16) | (Expand(g, greenBits) << 8) | Expand(b, 5);
+                return (r << (5 + greenBits)) | (g << 5) | b;
             });
         }
 

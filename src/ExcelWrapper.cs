@@ -17,7 +17,7 @@ namespace USBtoI2C
 
         public bool IsExcelActive()
         {
-            return m_workbooks != null;
+            return true;
         }
 
         public object GetWorkBooks()

@@ -1016,7 +1016,6 @@ namespace USBtoI2C
             this.labelConnectedBridges.AutoSize = true;
             this.labelConnectedBridges.Location = new System.Drawing.Point(3, 4);
             this.labelConnectedBridges.Name = "labelConnectedBridges";
-            this.labelConnectedBridges.Size = new System.Drawing.Size(152, 13);
             this.labelConnectedBridges.Text = "Connected I2C/SPI/RX8 Ports:";
             // 
             // listBoxBridges
@@ -1229,7 +1228,6 @@ namespace USBtoI2C
             this.labelRepeatCount.AutoSize = true;
             this.labelRepeatCount.Location = new System.Drawing.Point(3, 378);
             this.labelRepeatCount.Name = "labelRepeatCount";
-            this.labelRepeatCount.Size = new System.Drawing.Size(146, 13);
             this.labelRepeatCount.Text = "Repeat count (0 = until Stop):";
             // 
             // numericUpDownRepeatCount
@@ -1249,7 +1247,6 @@ namespace USBtoI2C
             this.labelScanPeriod.AutoSize = true;
             this.labelScanPeriod.Location = new System.Drawing.Point(3, 420);
             this.labelScanPeriod.Name = "labelScanPeriod";
-            this.labelScanPeriod.Size = new System.Drawing.Size(86, 13);
             this.labelScanPeriod.Text = "Scan period, ms:";
             // 
             // numericUpDownScanPeriod

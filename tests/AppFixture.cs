@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -59,7 +60,19 @@ namespace USBtoI2C.Tests
         /// <summary> A private field of the main window (its controls and helpers) </summary>
         public T Get<T>(string name)
         {
-            return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+            return Field<T>(Form, name);
+        }
+
+        /// <summary> An instance field of any object (a form the main window made, the bridge) </summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary> A field of the window's status (guiStatusNow), which its status timer updates </summary>
+        public object Status(string field)
+        {
+            return Ui(() => Field<object>(Get<object>("guiStatusNow"), field));
         }
 
         public string Output
@@ -82,24 +95,32 @@ namespace USBtoI2C.Tests
                     Form.actTogglePower();
             });
             // the window takes the new state on its status timer; Send, Repeat, List and To File ask the user while it shows no power
-            WaitFor(() => Ui(() =>
-            {
-                object status = typeof(MainForm).GetField("guiStatusNow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
-                return (Power)status.GetType().GetField("Power").GetValue(status) == Power.POWERED;
-            }), 5000);
+            WaitFor(() => (Power)Status("Power") == Power.POWERED, 5000);
         }
 
-        /// <summary> Puts a script in the editor and sends all of its lines, then waits for the run to end </summary>
-        public void Send(string script)
+        /// <summary> Puts a script in the editor, all of its lines to be sent </summary>
+        public void SetScript(string script)
         {
             Ui(() =>
             {
                 Form.ClearEditor();
                 Get<RichTextBox>("richTextBoxInput").Text = script;
                 Form.SetSendAllStrings(true);
-                Form.actSend();
             });
+        }
+
+        /// <summary> Sends all lines of a script, then waits for the run to end </summary>
+        public void Send(string script)
+        {
+            SetScript(script);
+            Ui(() => Form.actSend());
             WaitIdle();
+        }
+
+        /// <summary> The folder of the newest message in the mail stand-in's outbox </summary>
+        public static string LastMail()
+        {
+            return Directory.GetDirectories(Environment.GetEnvironmentVariable("USBTOI2C_OUTBOX")).OrderBy(d => d, StringComparer.Ordinal).Last();
         }
 
         public void WaitIdle()

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -100,7 +99,7 @@ namespace USBtoI2C.Tests
                 // the flags chart settings form: visible, at 50 % of the height, in Lime
                 app.Form.actShowFlagsChartSettings();
                 FlagsChartSettingsForm form = app.Get<FlagsChartSettingsForm>("flagsChartSettingsForm");
-                DataGridView grid = (DataGridView)typeof(FlagsChartSettingsForm).GetField("dgvFlagsConfig", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                DataGridView grid = AppFixture.Field<DataGridView>(form, "dgvFlagsConfig");
                 grid.Rows[0].Cells[(int)ColumnsForFlagsDataset.Visible].Value = true;
                 grid.Rows[0].Cells[(int)ColumnsForFlagsDataset.Position].Value = "50.000";
                 grid.Rows[0].Cells[(int)ColumnsForFlagsDataset.Color].Value = "Lime";

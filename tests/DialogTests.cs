@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -39,11 +38,7 @@ namespace USBtoI2C.Tests
             app.Ui(() => app.Form.Accept());
             DataGridView table = app.Get<DataGridView>("dgvCollector");
             Assert.Contains("Temp", app.Ui(() => table.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).ToList()));
-            app.Ui(() =>
-            {
-                app.Form.SetVarActive(0, false);
-                app.Form.Accept();
-            });
+            Bench.DefineVars(app, 0);
         }
 
         [Fact]
@@ -69,19 +64,17 @@ namespace USBtoI2C.Tests
         {
             FlagsChartSettingsForm flags = app.Get<FlagsChartSettingsForm>("flagsChartSettingsForm");
             Chart.ChartFlag chart = app.Get<Chart.ChartFlag>("chart");
+            Bench.DefineVars(app, 0, "Temp:byte");
             app.Ui(() =>
             {
-                string err;
                 app.Form.LoadDataSettings();
-                app.Form.SetVarActive(0, true);
-                app.Form.SetVarName(0, "Temp", out err);
                 app.Form.SetFlagActive(0, true);
                 app.Form.SetFlagVarName(0, "Temp");
                 app.Form.Accept();
                 app.Form.actShowFlagsChartSettings();
-                Field<DataGridView>(flags, "dgvFlagsConfig").Rows[0].Cells["ColPosition"].Value = "30.000";
-                Field<MaskedTextBox>(flags, "tbAmplitude").Text = "20.000";
-                Field<MaskedTextBox>(flags, "tbThickness").Text = "3";
+                AppFixture.Field<DataGridView>(flags, "dgvFlagsConfig").Rows[0].Cells["ColPosition"].Value = "30.000";
+                AppFixture.Field<MaskedTextBox>(flags, "tbAmplitude").Text = "20.000";
+                AppFixture.Field<MaskedTextBox>(flags, "tbThickness").Text = "3";
                 flags.Apply();   // what Enter in the form does
             });
             Assert.Equal(20.0, app.Ui(() => chart.Flag_Amplitude));
@@ -89,15 +82,12 @@ namespace USBtoI2C.Tests
             Assert.Equal(30.0, app.Ui(() => app.Get<ConfigData>("g_VarStruct").FlagsSettings[0].Position));
             app.Ui(() =>
             {
-                Field<MaskedTextBox>(flags, "tbAmplitude").Text = "10.000";
-                Field<MaskedTextBox>(flags, "tbThickness").Text = "1";
+                AppFixture.Field<MaskedTextBox>(flags, "tbAmplitude").Text = "10.000";
+                AppFixture.Field<MaskedTextBox>(flags, "tbThickness").Text = "1";
                 flags.Apply();
                 flags.Close();
-                app.Form.LoadDataSettings();
-                app.Form.SetFlagActive(0, false);
-                app.Form.SetVarActive(0, false);
-                app.Form.Accept();
             });
+            Bench.DefineVars(app, 0);
         }
 
         [Fact]
@@ -109,9 +99,9 @@ namespace USBtoI2C.Tests
             List<string> freqs = null;
             Answer(app.StartModal(app.Form.actProtocolConfigDialog), dlg =>
             {
-                freqs = Field<ComboBox>(dlg, "cbFreq").Items.Cast<object>().Select(o => o.ToString()).ToList();
-                Field<RadioButton>(dlg, "rb1MHz").Checked = true;
-                Field<Button>(dlg, "bOK").PerformClick();
+                freqs = AppFixture.Field<ComboBox>(dlg, "cbFreq").Items.Cast<object>().Select(o => o.ToString()).ToList();
+                AppFixture.Field<RadioButton>(dlg, "rb1MHz").Checked = true;
+                AppFixture.Field<Button>(dlg, "bOK").PerformClick();
             });
             Assert.Contains("6,000,000", freqs);
             Assert.Equal(PortLibrary.enum_I2CSpeed.I2C_CLOCK_1MHZ, app.Ui(() => app.Form.GetProtConfig().speed));
@@ -131,29 +121,18 @@ namespace USBtoI2C.Tests
             app.ConnectPowered();
             I2CBLForm bl = app.Get<I2CBLForm>("I2CBootLoaderForm");
             string err = "";
-            app.Ui(() =>
-            {
-                app.Form.InitBootLoader();
-                app.Form.SetBLFileName(Path.Combine(Data, "boot.dld"));
-                app.Form.SetBLAutodetection(false);
-                app.Form.SetBLAddress(0x08);
-                Field<CheckBox>(bl, "cbBootldrType").Checked = true;   // SW bootloader: its script has [delay] lines
-            });
+            InitSwBootloader(bl);
             Assert.True(0 == app.Ui(() => app.Form.SetBLDownload(out err)), err);
-            Assert.Equal("SUCCEEDED", app.Ui(() => Field<ToolStripStatusLabel>(bl, "tsLabel").Text));
-            ProgressBar progress = Field<ProgressBar>(bl, "pbDownload");
+            Assert.Equal("SUCCEEDED", app.Ui(() => AppFixture.Field<ToolStripStatusLabel>(bl, "tsLabel").Text));
+            ProgressBar progress = AppFixture.Field<ProgressBar>(bl, "pbDownload");
             Assert.Equal(app.Ui(() => progress.Maximum), app.Ui(() => progress.Value));
             app.Send("w 08 08 p r 08 x x x p");
             Assert.Contains("00 FF 3B", app.Output);
 
             app.Ui(() => app.Form.SetBLAddress(0x30));
             Assert.Equal(-5, app.Ui(() => app.Form.SetBLDownload(out err)));
-            Assert.Equal("Device NACKed address byte", app.Ui(() => Field<ToolStripStatusLabel>(bl, "tsLabel").Text));
-            app.Ui(() =>
-            {
-                Field<CheckBox>(bl, "cbBootldrType").Checked = false;
-                app.Form.ReleaseBL();
-            });
+            Assert.Equal("Device NACKed address byte", app.Ui(() => AppFixture.Field<ToolStripStatusLabel>(bl, "tsLabel").Text));
+            ReleaseSwBootloader(bl);
         }
 
         [Fact]
@@ -161,28 +140,17 @@ namespace USBtoI2C.Tests
         {
             app.ConnectPowered();
             I2CBLForm bl = app.Get<I2CBLForm>("I2CBootLoaderForm");
-            ProgressBar progress = Field<ProgressBar>(bl, "pbDownload");
+            ProgressBar progress = AppFixture.Field<ProgressBar>(bl, "pbDownload");
             int hr = 1;
-            app.Ui(() =>
-            {
-                app.Form.InitBootLoader();
-                app.Form.SetBLFileName(Path.Combine(Data, "boot.dld"));
-                app.Form.SetBLAutodetection(false);
-                app.Form.SetBLAddress(0x08);
-                Field<CheckBox>(bl, "cbBootldrType").Checked = true;
-            });
+            InitSwBootloader(bl);
             app.Form.BeginInvoke(new Action(() => { string err; hr = app.Form.SetBLDownload(out err); }));
             AppFixture.WaitFor(() => app.Ui(() => progress.Value) == 1, 15000);
             app.Ui(() => app.Form.AbortBL());
             AppFixture.WaitFor(() => hr != 1, 15000);
             Assert.Equal(-5, hr);
             Assert.True(app.Ui(() => progress.Value) < app.Ui(() => progress.Maximum));
-            Assert.Equal("Stopped by user", app.Ui(() => Field<ToolStripStatusLabel>(bl, "tsLabel").Text));
-            app.Ui(() =>
-            {
-                Field<CheckBox>(bl, "cbBootldrType").Checked = false;
-                app.Form.ReleaseBL();
-            });
+            Assert.Equal("Stopped by user", app.Ui(() => AppFixture.Field<ToolStripStatusLabel>(bl, "tsLabel").Text));
+            ReleaseSwBootloader(bl);
         }
 
         [Fact]
@@ -209,8 +177,8 @@ namespace USBtoI2C.Tests
             app.ChooseFile(app.StartModal(app.Form.actOpenBLFile), Path.Combine(Data, "boot.dld"));
             Answer(app.Get<AddressForm>("addrForm"), addr =>
             {
-                Field<NumericUpDown>(addr, "nudAddress").Value = 0x08;
-                Field<Button>(addr, "buttonOK").PerformClick();
+                AppFixture.Field<NumericUpDown>(addr, "nudAddress").Value = 0x08;
+                AppFixture.Field<Button>(addr, "buttonOK").PerformClick();
             });
             string script = app.Ui(() => app.Get<RichTextBox>("richTextBoxInput").Text);
             Assert.StartsWith("w 08 00 00 ff 38 01 02 03 04 05 06 07 08 p", script);
@@ -223,8 +191,8 @@ namespace USBtoI2C.Tests
             app.ChooseFile(app.StartModal(app.Form.actOpenMBMFile), Path.Combine(Data, "mailbox.mbm"));
             Answer(app.Get<AddressForm>("addrForm"), addr =>
             {
-                Field<NumericUpDown>(addr, "nudAddress").Value = 0x50;
-                Field<Button>(addr, "buttonOK").PerformClick();
+                AppFixture.Field<NumericUpDown>(addr, "nudAddress").Value = 0x50;
+                AppFixture.Field<Button>(addr, "buttonOK").PerformClick();
             });
             string script = app.Ui(() => app.Get<RichTextBox>("richTextBoxInput").Text);
             Assert.Contains("w 50 10 p r 50 @1Temp @0Temp p", script);
@@ -233,27 +201,36 @@ namespace USBtoI2C.Tests
             List<string> columns = app.Ui(() => table.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).ToList());
             Assert.Contains("Temp", columns);
             Assert.Contains("Status", columns);
-            app.Ui(() =>
-            {
-                app.Form.LoadDataSettings();
-                app.Form.SetVarActive(0, false);
-                app.Form.SetVarActive(1, false);
-                app.Form.Accept();
-            });
+            Bench.DefineVars(app, 0);
         }
 
         #region Helpers
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private object BridgeSetting(string key)
         {
-            object port = app.Get<object>("m_port");
-            var settings = (Dictionary<string, object>)port.GetType().GetField("m_settings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(port);
-            return app.Ui(() => settings[key]);
+            return app.Ui(() => AppFixture.Field<Dictionary<string, object>>(app.Get<object>("m_port"), "m_settings")[key]);
+        }
+
+        // The software bootloader (its script has [delay] lines) on the device at 0x08
+        private void InitSwBootloader(I2CBLForm bl)
+        {
+            app.Ui(() =>
+            {
+                app.Form.InitBootLoader();
+                app.Form.SetBLFileName(Path.Combine(Data, "boot.dld"));
+                app.Form.SetBLAutodetection(false);
+                app.Form.SetBLAddress(0x08);
+                AppFixture.Field<CheckBox>(bl, "cbBootldrType").Checked = true;
+            });
+        }
+
+        private void ReleaseSwBootloader(I2CBLForm bl)
+        {
+            app.Ui(() =>
+            {
+                AppFixture.Field<CheckBox>(bl, "cbBootldrType").Checked = false;
+                app.Form.ReleaseBL();
+            });
         }
 
         // Answers a modal dialog of the main window with its own controls, then waits for the action to end

@@ -40,8 +40,7 @@ namespace USBtoI2C.Tests
         private string Send(string name)
         {
             app.Ui(() => app.Form.SendMail());
-            string outbox = Environment.GetEnvironmentVariable("USBTOI2C_OUTBOX");
-            string message = Directory.GetDirectories(outbox).OrderBy(d => d, StringComparer.Ordinal).Last();
+            string message = AppFixture.LastMail();
             Assert.Contains("Attachment: " + name, File.ReadAllText(Path.Combine(message, "message.txt")));
             return Path.Combine(message, name);
         }

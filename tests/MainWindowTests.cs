@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using PortLibrary;
@@ -24,53 +25,27 @@ namespace USBtoI2C.Tests
             Directory.CreateDirectory(Tmp);
         }
 
-        private T Control<T>(string name)
-        {
-            return app.Get<T>(name);
-        }
-
         private void Click(string button)
         {
-            app.Ui(() => ((Button)typeof(MainForm).GetField(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Form)).PerformClick());
-        }
-
-        private object Status(string field)
-        {
-            return app.Ui(() =>
-            {
-                object status = typeof(MainForm).GetField("guiStatusNow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Form);
-                return status.GetType().GetField(field).GetValue(status);
-            });
+            app.Ui(() => app.Get<Button>(button).PerformClick());
         }
 
         private string StatusText(string label)
         {
-            return app.Ui(() => Control<ToolStripStatusLabel>(label).Text);
+            return app.Ui(() => app.Get<ToolStripStatusLabel>(label).Text);
         }
 
         private void Script(string script)
         {
-            app.Ui(() =>
-            {
-                app.Form.ClearEditor();
-                app.Form.ClearLog();
-                Control<RichTextBox>("richTextBoxInput").Text = script;
-                app.Form.SetSendAllStrings(true);
-            });
+            app.Ui(() => app.Form.ClearLog());
+            app.SetScript(script);
         }
 
         [Fact]
         public void StartFillsTheBridgeListAndTheTabs()
         {
-            Assert.Equal(new[] { "MiniProg3/1234", "COM3" }, app.Ui(() => ItemsOf(Control<ListBox>("listBoxBridges"))));
-            Assert.Equal("Editor Chart Table File", app.Ui(() =>
-            {
-                TabControl tabs = Control<TabControl>("tabControl");
-                string s = "";
-                foreach (TabPage page in tabs.TabPages)
-                    s += (s == "" ? "" : " ") + page.Text;
-                return s;
-            }));
+            Assert.Equal(new[] { "MiniProg3/1234", "COM3" }, app.Ui(() => app.Get<ListBox>("listBoxBridges").Items.Cast<object>().Select(o => o.ToString()).ToArray()));
+            Assert.Equal("Editor Chart Table File", app.Ui(() => string.Join(" ", app.Get<TabControl>("tabControl").TabPages.Cast<TabPage>().Select(p => p.Text))));
         }
 
         [Fact]
@@ -89,7 +64,7 @@ namespace USBtoI2C.Tests
             AppFixture.WaitFor(() => app.Ui(() => app.Form.IsConnected()), 5000);
             Assert.Contains("Successfully Connected to MiniProg3/1234", app.Output);
             Assert.Contains("MiniProg3 simulated", app.Output);
-            Assert.Equal(Connection.CONNECTED, Status("Connection"));
+            Assert.Equal(Connection.CONNECTED, app.Status("Connection"));
             app.ConnectPowered();
         }
 
@@ -99,19 +74,19 @@ namespace USBtoI2C.Tests
             app.ConnectPowered();
             try
             {
-                app.Ui(() => Control<RadioButton>("radioButton33V").Checked = true);
+                app.Ui(() => app.Get<RadioButton>("radioButton33V").Checked = true);
                 AppFixture.WaitFor(() => StatusText("tsVoltageStatus") == "Voltage: 3300 mV", 5000);
-                Assert.Equal(Power.POWERED, Status("Power"));
+                Assert.Equal(Power.POWERED, app.Status("Power"));
 
                 Click("buttonToggle");
-                AppFixture.WaitFor(() => (Power)Status("Power") == Power.NOT_POWERED, 5000);
+                AppFixture.WaitFor(() => (Power)app.Status("Power") == Power.NOT_POWERED, 5000);
                 int power = -1;
                 app.Ui(() => app.Form.GetPower(out power));
                 Assert.Equal(0, power);
             }
             finally
             {
-                app.Ui(() => Control<RadioButton>("radioButton5V").Checked = true);
+                app.Ui(() => app.Get<RadioButton>("radioButton5V").Checked = true);
                 app.ConnectPowered();
             }
         }
@@ -122,14 +97,14 @@ namespace USBtoI2C.Tests
             app.ConnectPowered();
             try
             {
-                app.Ui(() => Control<RadioButton>("rbSPI").Checked = true);
+                app.Ui(() => app.Get<RadioButton>("rbSPI").Checked = true);
                 Assert.Equal(enum_Interfaces.SPI, app.Ui(() => app.Form.GetProtocol()));
                 app.Send("spi 5a c3 x");
                 Assert.Matches(@"spi 5A C3 00 > [0-9A-F]{2} 5A C3", app.Output);
             }
             finally
             {
-                app.Ui(() => Control<RadioButton>("rbI2C").Checked = true);
+                app.Ui(() => app.Get<RadioButton>("rbI2C").Checked = true);
                 app.ConnectPowered();
             }
         }
@@ -137,7 +112,7 @@ namespace USBtoI2C.Tests
         [Fact]
         public void TypingColoursTheCommandAndShowsSyntaxAndCaret()
         {
-            RichTextBox input = Control<RichTextBox>("richTextBoxInput");
+            RichTextBox input = app.Get<RichTextBox>("richTextBoxInput");
             app.Ui(() =>
             {
                 app.Form.ClearEditor();
@@ -167,7 +142,7 @@ namespace USBtoI2C.Tests
         [Fact]
         public void BackspaceAtTheEndOfAColouredLineRepaintsTheEditor()
         {
-            RichTextBox input = Control<RichTextBox>("richTextBoxInput");
+            RichTextBox input = app.Get<RichTextBox>("richTextBoxInput");
             Exception painting = null;
             System.Threading.ThreadExceptionEventHandler caught = (s, e) => painting = e.Exception;
             Application.ThreadException += caught;
@@ -203,7 +178,7 @@ namespace USBtoI2C.Tests
         [Fact]
         public void EditorMenuInsertsRowsAndCommandsAndCutsPastesAndClears()
         {
-            RichTextBox input = Control<RichTextBox>("richTextBoxInput");
+            RichTextBox input = app.Get<RichTextBox>("richTextBoxInput");
             string text = app.Ui(() =>
             {
                 app.Form.ClearEditor();
@@ -263,22 +238,22 @@ namespace USBtoI2C.Tests
                 Script("w 08 30 p r 08 @rep p");
                 app.Ui(() =>
                 {
-                    Control<NumericUpDown>("numericUpDownRepeatCount").Value = 0;
-                    Control<NumericUpDown>("numericUpDownScanPeriod").Value = 20;
+                    app.Get<NumericUpDown>("numericUpDownRepeatCount").Value = 0;
+                    app.Get<NumericUpDown>("numericUpDownScanPeriod").Value = 20;
                 });
                 Click("buttonRepeat");
                 System.Threading.Thread.Sleep(600);
                 Assert.True(app.Ui(() => app.Form.IsBusy()));
-                AppFixture.WaitFor(() => app.Ui(() => Control<Button>("buttonStop").Enabled), 5000);
+                AppFixture.WaitFor(() => app.Ui(() => app.Get<Button>("buttonStop").Enabled), 5000);
                 Click("buttonStop");
                 app.WaitIdle();
 
-                DataGridView table = Control<DataGridView>("dgvCollector");
+                DataGridView table = app.Get<DataGridView>("dgvCollector");
                 int rows = app.Ui(() => table.Rows.Count - (table.AllowUserToAddRows ? 1 : 0));
                 Assert.True(rows > 2, "rows: " + rows);
                 Assert.Equal("rep", app.Ui(() => table.Columns[1].HeaderText));
                 Assert.Equal("42", app.Ui(() => Convert.ToString(table.Rows[rows - 1].Cells[1].Value)));
-                Assert.Equal(rows, app.Ui(() => Control<Chart.ChartFlag>("chart").GetPointCountMax()));
+                Assert.Equal(rows, app.Ui(() => app.Get<Chart.ChartFlag>("chart").GetPointCountMax()));
                 Assert.StartsWith("Ct=" + 2 * rows + " Rate=", StatusText("toolStripStatusLabelInfo"));
             }
             finally
@@ -322,18 +297,18 @@ namespace USBtoI2C.Tests
             app.ConnectPowered();
             string file = Path.Combine(Tmp, "burst.txt");
             Assert.Equal(0, app.Ui(() => app.Form.actFileName(file)));
-            Assert.Equal("burst.txt", app.Ui(() => Control<Label>("labelFName").Text));
+            Assert.Equal("burst.txt", app.Ui(() => app.Get<Label>("labelFName").Text));
             app.Send("w 08 60 01 02 03 04 05 06 p\r\nw 08 60 p");
 
             Script("r 08 x x p");
             app.Ui(() => app.Form.ClearToFileLog());
             Click("buttonToFile");
             System.Threading.Thread.Sleep(500);
-            AppFixture.WaitFor(() => app.Ui(() => Control<Button>("buttonStop").Enabled), 5000);
+            AppFixture.WaitFor(() => app.Ui(() => app.Get<Button>("buttonStop").Enabled), 5000);
             Click("buttonStop");
             app.WaitIdle();
 
-            string rows = app.Ui(() => Control<RichTextBox>("rtbDataCollector").Text).Replace("\r\n", "\n");
+            string rows = app.Ui(() => app.Get<RichTextBox>("rtbDataCollector").Text).Replace("\r\n", "\n");
             // a read without a scan period runs fast: the log keeps the last 2000 transfers, the device's registers wrap around
             Assert.Matches(@"08 01 02\n ?08 03 04\n ?08 05 06\n", rows);
             Assert.Equal(rows, File.ReadAllText(file).Replace("\r\n", "\n"));
@@ -354,7 +329,7 @@ namespace USBtoI2C.Tests
             app.Ui(() =>
             {
                 app.Form.ClearEditor();
-                Control<RichTextBox>("richTextBoxInput").Text = script;
+                app.Get<RichTextBox>("richTextBoxInput").Text = script;
             });
 
             app.ChooseFile(app.StartModal(app.Form.actSaveSendDataAs), scriptFile);
@@ -364,7 +339,7 @@ namespace USBtoI2C.Tests
 
             Assert.Equal(script, File.ReadAllText(scriptFile).Replace("\r\n", "\n"));
             Assert.Equal(app.Output.Replace("\r\n", "\n"), File.ReadAllText(outputFile).Replace("\r\n", "\n"));
-            Assert.Equal(script, app.Ui(() => Control<RichTextBox>("richTextBoxInput").Text));
+            Assert.Equal(script, app.Ui(() => app.Get<RichTextBox>("richTextBoxInput").Text));
             Assert.Equal(Tmp, app.Ui(() => app.Form.GetSaveScriptFileAsPath()));
             Assert.Equal(Tmp, app.Ui(() => app.Form.GetSaveReceiveScriptFileAsPath()));
             Assert.Equal(Tmp, app.Ui(() => app.Form.GetOpenScriptFilePath()));
@@ -376,7 +351,7 @@ namespace USBtoI2C.Tests
         {
             app.ConnectPowered();
             Bench.DefineVars(app, 0, "wave:byte:Red");
-            Chart.ChartFlag chart = Control<Chart.ChartFlag>("chart");
+            Chart.ChartFlag chart = app.Get<Chart.ChartFlag>("chart");
             string bmp = Path.Combine(Tmp, "wave.bmp");
             try
             {
@@ -384,9 +359,9 @@ namespace USBtoI2C.Tests
                 Bench.Repeat(app, "w 08 70 p r 08 @wave p\r\nw 08 71 p r 08 @wave p\r\nw 08 72 p r 08 @wave p", 2, 0);
                 app.Ui(() =>
                 {
-                    Control<TabControl>("tabControl").SelectedIndex = 1;
-                    Control<RadioButton>("rbBarGraph").Checked = true;
-                    Control<RadioButton>("rbHight").Checked = true;
+                    app.Get<TabControl>("tabControl").SelectedIndex = 1;
+                    app.Get<RadioButton>("rbBarGraph").Checked = true;
+                    app.Get<RadioButton>("rbHight").Checked = true;
                     app.Form.actSetLogChartScale();
                 });
                 Assert.Equal(Chart.enumChartView.BarGraph, app.Ui(() => ((Chart.Chart)chart).ChartView));
@@ -394,7 +369,7 @@ namespace USBtoI2C.Tests
                 Assert.False(app.Ui(() => ((Chart.Chart)chart).AxisYScale));
                 Assert.Equal(6, app.Ui(() => chart.GetPointCountMax()));
 
-                app.ChooseFile(app.StartModal(() => Control<ToolStripMenuItem>("saveWaveformToolStripMenuItem").PerformClick()), bmp);
+                app.ChooseFile(app.StartModal(() => app.Get<ToolStripMenuItem>("saveWaveformToolStripMenuItem").PerformClick()), bmp);
                 using (Bitmap saved = new Bitmap(bmp))
                 {
                     Size size = app.Ui(() => new Size(chart.Width, chart.Height));
@@ -402,17 +377,17 @@ namespace USBtoI2C.Tests
                     Assert.True(CountPixels(saved, Color.Red) > 20);
                 }
 
-                app.Ui(() => Control<ToolStripMenuItem>("clearWaveformToolStripMenuItem").PerformClick());
-                Assert.Equal(0, app.Ui(() => Control<DataGridView>("dgvCollector").Rows.Count));
+                app.Ui(() => app.Get<ToolStripMenuItem>("clearWaveformToolStripMenuItem").PerformClick());
+                Assert.Equal(0, app.Ui(() => app.Get<DataGridView>("dgvCollector").Rows.Count));
                 Assert.Equal(0, app.Ui(() => chart.GetPointCountMax()));
             }
             finally
             {
                 app.Ui(() =>
                 {
-                    Control<TabControl>("tabControl").SelectedIndex = 0;
-                    Control<RadioButton>("rbLinePlot").Checked = true;
-                    Control<RadioButton>("rbNormal").Checked = true;
+                    app.Get<TabControl>("tabControl").SelectedIndex = 0;
+                    app.Get<RadioButton>("rbLinePlot").Checked = true;
+                    app.Get<RadioButton>("rbNormal").Checked = true;
                     app.Form.actSetLinearChartScale();
                 });
                 Bench.DefineVars(app, 0);
@@ -422,14 +397,14 @@ namespace USBtoI2C.Tests
         [Fact]
         public void AboutOpensTheAboutBoxAndHelpAsksForHelpFileChm()
         {
-            Form about = app.StartModal(() => Control<ToolStripMenuItem>("aboutToolStripMenuItem").PerformClick());
+            Form about = app.StartModal(() => app.Get<ToolStripMenuItem>("aboutToolStripMenuItem").PerformClick());
             Assert.IsType<AboutBox>(about);
             app.Ui(() => about.Close());
             AppFixture.WaitFor(() => !app.Ui(() => about.Visible), 5000);
 
             // Mono hands the .chm to a help viewer; with none installed it says so in a message box
-            Form box = app.StartModal(() => Control<ToolStripMenuItem>("helpContentsToolStripMenuItem").PerformClick());
-            Assert.Contains(Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "HelpFile.chm"), app.CloseMessageBox(box));
+            Form box = app.StartModal(() => app.Get<ToolStripMenuItem>("helpContentsToolStripMenuItem").PerformClick());
+            Assert.Contains(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "HelpFile.chm"), app.CloseMessageBox(box));
         }
 
         [Fact]
@@ -439,13 +414,13 @@ namespace USBtoI2C.Tests
             string burst = Path.Combine(Tmp, "next.txt");
             app.Ui(() =>
             {
-                Control<RadioButton>("rbSPI").Checked = true;
-                Control<RadioButton>("radioButton25V").Checked = true;
-                Control<RadioButton>("rbBarGraph").Checked = true;
+                app.Get<RadioButton>("rbSPI").Checked = true;
+                app.Get<RadioButton>("radioButton25V").Checked = true;
+                app.Get<RadioButton>("rbBarGraph").Checked = true;
                 app.Form.actFileName(burst);
                 app.Form.CacheSaveScriptFileAsPath(Tmp);
                 app.Form.SetBounds(40, 30, 1000, 720);
-                Control<RichTextBox>("richTextBoxInput").Text = "w 08 00 p";
+                app.Get<RichTextBox>("richTextBoxInput").Text = "w 08 00 p";
             });
             try
             {
@@ -455,11 +430,11 @@ namespace USBtoI2C.Tests
                 app.Ui(() =>
                 {
                     Assert.Equal("MiniProg3/1234", app.Form.GetPortName());
-                    Assert.True(Control<RadioButton>("rbSPI").Checked);
-                    Assert.True(Control<RadioButton>("radioButton25V").Checked);
-                    Assert.True(Control<RadioButton>("rbBarGraph").Checked);
+                    Assert.True(app.Get<RadioButton>("rbSPI").Checked);
+                    Assert.True(app.Get<RadioButton>("radioButton25V").Checked);
+                    Assert.True(app.Get<RadioButton>("rbBarGraph").Checked);
                     Assert.Equal(burst, app.Form.GetSaveBustFileNamePath());
-                    Assert.Equal("next.txt", Control<Label>("labelFName").Text);
+                    Assert.Equal("next.txt", app.Get<Label>("labelFName").Text);
                     Assert.Equal(Tmp, app.Form.GetSaveScriptFileAsPath());
                     Assert.Equal(new Rectangle(40, 30, 1000, 720), app.Form.Bounds);
                 });
@@ -470,9 +445,9 @@ namespace USBtoI2C.Tests
             {
                 app.Ui(() =>
                 {
-                    Control<RadioButton>("rbLinePlot").Checked = true;
-                    Control<RadioButton>("rbI2C").Checked = true;
-                    Control<RadioButton>("radioButton5V").Checked = true;
+                    app.Get<RadioButton>("rbLinePlot").Checked = true;
+                    app.Get<RadioButton>("rbI2C").Checked = true;
+                    app.Get<RadioButton>("radioButton5V").Checked = true;
                 });
                 app.ConnectPowered();
             }
@@ -486,14 +461,6 @@ namespace USBtoI2C.Tests
                     if (bmp.GetPixel(x, y).ToArgb() == c.ToArgb())
                         n++;
             return n;
-        }
-
-        private static string[] ItemsOf(ListBox list)
-        {
-            string[] items = new string[list.Items.Count];
-            for (int i = 0; i < items.Length; i++)
-                items[i] = list.Items[i].ToString();
-            return items;
         }
     }
 }

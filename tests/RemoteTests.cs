@@ -114,9 +114,7 @@ namespace USBtoI2C.Tests
             tester.SetWidth(160);
             tester.SetHeigth(120);
             Assert.Equal(0, tester.SendMail());
-            string outbox = Environment.GetEnvironmentVariable("USBTOI2C_OUTBOX");
-            string message = Directory.GetDirectories(outbox).OrderBy(d => d, StringComparer.Ordinal).Last();
-            using (Bitmap bmp = new Bitmap(Path.Combine(message, "Chart.bmp")))
+            using (Bitmap bmp = new Bitmap(Path.Combine(AppFixture.LastMail(), "Chart.bmp")))
                 Assert.Equal(new Size(160, 120), bmp.Size);
         }
     }

@@ -89,8 +89,8 @@ namespace USBtoI2C.Tests
     internal static class Bench
     {
         /// <summary>
-        /// Defines variables from index first on ("name:type[:colour]", type byte/int) through the data
-        /// settings calls (IVarSettings) and Accept; every other variable and flag is made inactive.
+        /// Defines variables from index 0 on ("name:type[:colour]", type byte/int) and the chart's scroll through
+        /// the data settings calls (IVarSettings) and Accept; every other variable and flag is made inactive.
         /// </summary>
         public static void DefineVars(AppFixture app, int scroll, params string[] vars)
         {
@@ -125,16 +125,10 @@ namespace USBtoI2C.Tests
         /// <summary> Repeat of the whole script (all lines) with the given count and scan period </summary>
         public static void Repeat(AppFixture app, string script, int count, int period)
         {
-            AppFixture.WaitFor(() => app.Ui(() =>
-            {
-                object status = typeof(MainForm).GetField("guiStatusNow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Form);
-                return status.GetType().GetField("Power").GetValue(status).ToString() == "POWERED";
-            }), 5000);
+            AppFixture.WaitFor(() => (Power)app.Status("Power") == Power.POWERED, 5000);
+            app.SetScript(script);
             app.Ui(() =>
             {
-                app.Form.ClearEditor();
-                app.Get<RichTextBox>("richTextBoxInput").Text = script;
-                app.Form.SetSendAllStrings(true);
                 app.Form.SetRepeatCount(count);
                 app.Form.SetScanPeriod(period);
                 app.Form.actRepeat();

@@ -41,7 +41,7 @@ namespace Chart
     {
         #region Fields
 
-        protected class Series
+        private class Series
         {
             public string Name;
             public Color Cl;
@@ -49,7 +49,7 @@ namespace Chart
             public List<double> Y = new List<double>();
         }
 
-        protected List<Series> m_Series = new List<Series>();
+        private List<Series> m_Series = new List<Series>();
         private bool m_AutoRepaint = true;
         private bool m_Smoothing = false;
         private bool m_AxisYScale = true;
@@ -275,9 +275,10 @@ namespace Chart
             GetYRange(out y0, out y1);
 
             Func<double, float> mapX = x => (float)(plot.Left + (x - x0) / (x1 - x0) * plot.Width);
-            Func<double, float> mapY = y => (float)(plot.Bottom - (ScaleY(y, y0) - y0) / (y1 - y0) * plot.Height);
+            Func<double, float> axisY = t => (float)(plot.Bottom - (t - y0) / (y1 - y0) * plot.Height);
+            Func<double, float> mapY = y => axisY(ScaleY(y, y0));
 
-            PaintAxes(g, plot, x0, x1, y0, y1, mapX, mapY);
+            PaintAxes(g, plot, x0, x1, y0, y1, mapX, axisY);
 
             GraphicsState state = g.Save();
             g.SetClip(plot);
@@ -320,16 +321,16 @@ namespace Chart
             }
             if (m_AxisYScale)
             {
-                double pad = (hi - lo) * 0.05;
-                if (pad <= 0)
-                    pad = Math.Max(1, Math.Abs(lo) * 0.1);
+                // a fixed range is kept as given, an automatic or empty one gets a margin
+                double pad = 0;
+                if (m_AxisYAutoRange || hi <= lo)
+                {
+                    pad = (hi - lo) * 0.05;
+                    if (pad <= 0)
+                        pad = Math.Max(1, Math.Abs(lo) * 0.1);
+                }
                 y0 = lo - pad;
                 y1 = hi + pad;
-                if (!m_AxisYAutoRange && hi > lo)
-                {
-                    y0 = lo;
-                    y1 = hi;
-                }
             }
             else
             {
@@ -357,7 +358,7 @@ namespace Chart
         }
 
         private void PaintAxes(Graphics g, Rectangle plot, double x0, double x1, double y0, double y1,
-            Func<double, float> mapX, Func<double, float> mapY)
+            Func<double, float> mapX, Func<double, float> axisY)
         {
             using (Pen grid = new Pen(Color.Gainsboro))
             using (Pen axis = new Pen(Color.Black))
@@ -369,7 +370,7 @@ namespace Chart
                 double ys = m_AxisYScale ? NiceStep(y1 - y0, plot.Height / 30) : Math.Ceiling((y1 - y0) / Math.Max(1, plot.Height / 30));
                 for (double t = Math.Ceiling(y0 / ys) * ys; t <= y1 + ys * 1e-9; t += ys)
                 {
-                    float py = (float)(plot.Bottom - (t - y0) / (y1 - y0) * plot.Height);
+                    float py = axisY(t);
                     g.DrawLine(grid, plot.Left, py, plot.Right, py);
                     g.DrawLine(axis, plot.Left - 4, py, plot.Left, py);
                     double label = m_AxisYScale ? t : Math.Pow(10, t);
@@ -377,7 +378,7 @@ namespace Chart
                     for (int m = 2; !m_AxisYScale && ys == 1 && m < 10 && t < y1; m++)
                     {
                         // minor log grid at 2..9 times the decade, labelled at 2 and 5
-                        float pm = (float)(py - Math.Log10(m) / (y1 - y0) * plot.Height);
+                        float pm = axisY(t + Math.Log10(m));
                         g.DrawLine(grid, plot.Left, pm, plot.Right, pm);
                         if (m == 2 || m == 5)
                             g.DrawString((label * m).ToString("G5"), Font, text, plot.Left - 5, pm, right);

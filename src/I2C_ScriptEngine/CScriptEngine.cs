@@ -174,15 +174,8 @@ namespace I2C_ScriptEngine
             }
             if (program.Count == 0)
                 res.result = -2;
-            CmdInfo last = null;
-            foreach (CmdInfo cmd in program)
-            {
-                if (last != null)
-                    last.NewLine = last.m_line != cmd.m_line;
-                last = cmd;
-            }
-            if (last != null)
-                last.NewLine = true;
+            for (int i = 0; i < program.Count; i++)
+                program[i].NewLine = i == program.Count - 1 || program[i].m_line != program[i + 1].m_line;
             return res;
         }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -171,11 +170,12 @@ namespace I2C_ScriptEngine
         public override bool GetCmdResult(out string strResult)
         {
             int shown = (Mode == "s") ? (Address << 1) | (m_read ? 1 : 0) : Address;
+            bool valid = IsTransactionValid();
             StringBuilder sb = new StringBuilder(Mode + " " + shown.ToString("X2"));
             if (dataOut != null)
             {
-                sb.Append(IsTransactionValid() ? "+" : "-");
-                for (int i = 1; i < dataOut.Length && IsTransactionValid(); i++)
+                sb.Append(valid ? "+" : "-");
+                for (int i = 1; i < dataOut.Length && valid; i++)
                 {
                     if (m_read)
                         sb.Append(" " + dataOut[i].ToString("X2"));
@@ -186,7 +186,7 @@ namespace I2C_ScriptEngine
             if (m_stop)
                 sb.Append(" p");
             strResult = Separate(sb.ToString());
-            return m_hr >= 0 && IsTransactionValid();
+            return m_hr >= 0 && valid;
         }
     }
 

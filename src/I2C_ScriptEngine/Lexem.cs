@@ -124,7 +124,7 @@ namespace I2C_ScriptEngine
             if (s[0] == '[')
                 return ParseBracket(s, l) ? LexemType.NONE : LexemType.ERROR;
             if (s[0] == '@')
-                return FindVariable(s, l.LexName, l, vars) ? LexemType.VARIABLE : LexemType.ERROR;
+                return FindVariable(l.LexName, l, vars) ? LexemType.VARIABLE : LexemType.ERROR;
             if (s == "x")
                 return LexemType.BINARY;
             if (s == "w" || s == "r" || s == "s" || s == "p" || s == "spi" || s == "rx8")
@@ -169,13 +169,13 @@ namespace I2C_ScriptEngine
         }
 
         // @<name> or @N<name>: byte N (default 0) of an active variable
-        private static bool FindVariable(string s, string text, Lexem l, IVariableInfo vars)
+        private static bool FindVariable(string text, Lexem l, IVariableInfo vars)
         {
             int pos = 1;
             l.SubIndex = 0;
-            if (s.Length > 1 && char.IsDigit(s[1]))
+            if (text.Length > 1 && char.IsDigit(text[1]))
             {
-                l.SubIndex = s[1] - '0';
+                l.SubIndex = text[1] - '0';
                 pos = 2;
             }
             string name = text.Substring(pos);

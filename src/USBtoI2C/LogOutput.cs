@@ -7,7 +7,7 @@ namespace USBtoI2C
             // Ring buffer of output lines: a line stays open (text appended to it) until newLine ends it.
             public void AppendLine(string str, bool newLine)
             {
-                if (CurrentNewLine || lastActiveLine < 0)
+                if (CurrentNewLine)
                 {
                     lastActiveLine++;
                     if (lastActiveLine == strLog.Length)

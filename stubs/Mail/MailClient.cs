@@ -11,7 +11,7 @@ namespace USBtoI2C.Mail
     #region class MailClient
     public static class MailClient
     {
-        public static string OutboxPath
+        private static string OutboxPath
         {
             get
             {

@@ -1,6 +1,6 @@
 /* Stand-in for Windows kernel32.dll under Mono (libkernel32.so): the INI-file calls
  * (GetPrivateProfileString/Int/Section/SectionNames, WritePrivateProfileString) over real files with
- * Windows' rules, and QueryPerformanceCounter/Frequency, GetTickCount from CLOCK_MONOTONIC.
+ * Windows' rules, and QueryPerformanceCounter/Frequency from CLOCK_MONOTONIC.
  * Strings are the UTF-8 char* Mono passes for CharSet.Ansi; files are written with CRLF. */
 #include <ctype.h>
 #include <stdint.h>
@@ -195,20 +195,11 @@ static uint32_t list_end(list_t *L)
 API int GetPrivateProfileString(const char *app, const char *key, const char *def, char *buf, int size, const char *file)
 {
     ini_t ini;
-    list_t L = { buf, size > 0 ? (uint32_t)size : 0, 0, 0 };
-    int i, start, end, k, n = 0;
+    int i, start, end, k, n;
     char *d, *v;
 
     load(&ini, file);
-    if (app == NULL || key == NULL)
-    {
-        start = app != NULL ? find_section(&ini, app, &end) : -1;
-        for (i = 0; i < ini.n; i++)
-            if (app == NULL ? ini.l[i].sec != NULL : (start >= 0 && i > start && i < end && ini.l[i].key != NULL))
-                list_add(&L, app == NULL ? ini.l[i].sec : ini.l[i].key);
-        n = (int)list_end(&L);
-    }
-    else if ((start = find_section(&ini, app, &end)) >= 0 && (k = find_key(&ini, start, end, key)) >= 0)
+    if ((start = find_section(&ini, app, &end)) >= 0 && (k = find_key(&ini, start, end, key)) >= 0)
     {
         v = ini.l[k].val != NULL ? ini.l[k].val : "";
         i = (int)strlen(v);
@@ -272,25 +263,31 @@ API uint32_t GetPrivateProfileSection(const char *app, char *buf, uint32_t size,
 
 API uint32_t GetPrivateProfileSectionNames(char *buf, uint32_t size, const char *file)
 {
-    return (uint32_t)GetPrivateProfileString(NULL, NULL, NULL, buf, (int)size, file);
+    ini_t ini;
+    list_t L = { buf, size, 0, 0 };
+    int i;
+
+    load(&ini, file);
+    for (i = 0; i < ini.n; i++)
+        if (ini.l[i].sec != NULL)
+            list_add(&L, ini.l[i].sec);
+    unload(&ini);
+    return list_end(&L);
 }
 
-/* key NULL deletes the section, value NULL deletes the key; file and section are created on demand */
+/* value NULL deletes the key; file and section are created on demand */
 API int64_t WritePrivateProfileString(const char *app, const char *key, const char *value, const char *file)
 {
     ini_t ini;
     int i, start, end, k, ok = 1;
 
-    if (app == NULL)
-        return 0;
     load(&ini, file);
     start = find_section(&ini, app, &end);
-    if (key == NULL || value == NULL)
+    if (value == NULL)
     {
-        k = key == NULL ? start : (start >= 0 ? find_key(&ini, start, end, key) : -1);
-        if (k >= 0)
+        if (start >= 0 && (k = find_key(&ini, start, end, key)) >= 0)
         {
-            delete_lines(&ini, k, key == NULL ? end - start : 1);
+            delete_lines(&ini, k, 1);
             ok = save(&ini, file);
         }
     }
@@ -330,11 +327,4 @@ API int QueryPerformanceFrequency(int64_t *frequency)
 {
     *frequency = 1000000000;
     return 1;
-}
-
-API uint32_t GetTickCount(void)
-{
-    struct timespec t;
-    clock_gettime(CLOCK_MONOTONIC, &t);
-    return (uint32_t)(t.tv_sec * 1000 + t.tv_nsec / 1000000);
 }

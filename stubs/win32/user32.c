@@ -1,11 +1,8 @@
-/* Stand-in for Windows user32.dll under Mono (libuser32.so): the window calls the program makes,
- * answered from the Windows Forms control behind the handle through Mono's embedding API
- * (System.Windows.Forms.Control.FromHandle). GetWindowTextLength/GetWindowText count line breaks as
- * CRLF as Windows does; SendMessage answers EM_LINEINDEX, other messages (redraw, event mask, scroll
- * position) do nothing and return 0; Get/SetWindowPlacement map to the Form's bounds and WindowState;
- * GetSystemMenu/EnableMenuItem do nothing (Mono cannot grey the close box alone). The clipboard calls keep
- * a process-local clipboard (Windows Forms' own Clipboard is separate): it holds the data handles it is given
- * and releases metafiles (CF_ENHMETAFILE) through libgdi32.so's DeleteEnhMetaFile when emptied. */
+/* Stand-in for Windows user32.dll under Mono (libuser32.so): the window calls the program makes, answered
+ * from the Windows Forms control behind the handle (Control.FromHandle through Mono's embedding API).
+ * SendMessage answers EM_LINEINDEX only; GetSystemMenu/EnableMenuItem do nothing (Mono cannot grey the close
+ * box alone); the clipboard calls keep a process-local clipboard (Windows Forms' own Clipboard is separate)
+ * that releases its metafile through libgdi32.so's DeleteEnhMetaFile when emptied. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <stdint.h>
@@ -156,7 +153,8 @@ API intptr_t SendMessage(void *hwnd, uint32_t msg, intptr_t wParam, intptr_t lPa
 }
 
 /* Window placement: showCmd SW_SHOWNORMAL 1, SW_SHOWMINIMIZED 2, SW_SHOWMAXIMIZED 3; FormWindowState
- * Normal 0, Minimized 1, Maximized 2; flags WPF_RESTORETOMAXIMIZED 2 while maximized */
+ * Normal 0, Minimized 1, Maximized 2; flags WPF_RESTORETOMAXIMIZED 2 while maximized. The program restores
+ * only normal (1) or maximized (3). */
 
 API int GetWindowPlacement(void *hwnd, WINDOWPLACEMENT *wp)
 {
@@ -184,7 +182,7 @@ API int SetWindowPlacement(void *hwnd, const WINDOWPLACEMENT *wp)
     MonoObject *form = control(hwnd);
     Rectangle b = { wp->normalPosition.left, wp->normalPosition.top,
                     wp->normalPosition.right - wp->normalPosition.left, wp->normalPosition.bottom - wp->normalPosition.top };
-    int32_t normal = 0, state = wp->showCmd == 3 ? 2 : (wp->showCmd == 2 || wp->showCmd == 6 || wp->showCmd == 7) ? 1 : 0;
+    int32_t normal = 0, state = wp->showCmd == 3 ? 2 : 0;
     void *bounds[1] = { &b }, *normal_state[1] = { &normal }, *new_state[1] = { &state };
 
     if (wp->length != sizeof(WINDOWPLACEMENT))
