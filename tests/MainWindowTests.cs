@@ -211,8 +211,21 @@ namespace USBtoI2C.Tests
         public void SendWritesThenReadsBackTheDeviceRegisters()
         {
             app.ConnectPowered();
-            app.Send("w 08 00 11 22 p\r\nw 08 00 p r 08 x x p");
+            Script("w 08 00 11 22 p\r\nw 08 00 p r 08 x x p");
+            RichTextBox input = app.Get<RichTextBox>("richTextBoxInput");
+            string text = app.Ui(() => input.Text);
+            app.Ui(() =>
+            {
+                // Enter in the middle of a line: its character is queued before the key goes down, as the keyboard does
+                MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+                input.Focus();
+                input.Select(4, 0);
+                input.BeginInvoke((Action)(() => wndProc.Invoke(input, new object[] { Message.Create(input.Handle, 0x102, (IntPtr)'\r', IntPtr.Zero) })));
+                wndProc.Invoke(input, new object[] { Message.Create(input.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero) });
+            });
+            app.WaitIdle();
             Assert.Contains("11 22", app.Output);
+            Assert.Equal(text, app.Ui(() => input.Text));
         }
 
         [Fact]

@@ -818,6 +818,7 @@ namespace USBtoI2C
             //Return без перевода строки в поле ввода
             else if (e.KeyCode == Keys.Return)
             {
+                e.SuppressKeyPress = true;
                 if (PortLibrary.Port.IsPortOpen() && guiStatusNow.Busy != Busy.BUSY)
                 {
                     logSystem.UpdateStatusStripInfo("wait...");
