@@ -45,6 +45,10 @@ namespace USBtoI2C
             this.flagsChartSettingsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.bProtocolConfig = new System.Windows.Forms.ToolStripMenuItem();
+            this.i2CSpeedToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.IICSpeed400KToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.IICSpeed100KToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.IICSpeed50KToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem3 = new System.Windows.Forms.ToolStripSeparator();
             this.i2CBootLoaderToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -420,6 +424,7 @@ namespace USBtoI2C
             // 
             this.toolsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.bProtocolConfig,
+            this.i2CSpeedToolStripMenuItem,
             this.toolStripMenuItem3,
             this.i2CBootLoaderToolStripMenuItem});
             this.toolsToolStripMenuItem.Name = "toolsToolStripMenuItem";
@@ -430,6 +435,33 @@ namespace USBtoI2C
             this.bProtocolConfig.Name = "bProtocolConfig";
             this.bProtocolConfig.Text = "&Protocol Configuration...";
             this.bProtocolConfig.Click += new System.EventHandler(this.bToolStripMenuItem_Click);
+            // 
+            // i2CSpeedToolStripMenuItem
+            // 
+            this.i2CSpeedToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.IICSpeed400KToolStripMenuItem,
+            this.IICSpeed100KToolStripMenuItem,
+            this.IICSpeed50KToolStripMenuItem});
+            this.i2CSpeedToolStripMenuItem.Name = "i2CSpeedToolStripMenuItem";
+            this.i2CSpeedToolStripMenuItem.Text = "I2C &Speed";
+            // 
+            // IICSpeed400KToolStripMenuItem
+            // 
+            this.IICSpeed400KToolStripMenuItem.Name = "IICSpeed400KToolStripMenuItem";
+            this.IICSpeed400KToolStripMenuItem.Text = "400 kHz";
+            this.IICSpeed400KToolStripMenuItem.Click += new System.EventHandler(this.IICSpeed400KToolStripMenuItem_Click);
+            // 
+            // IICSpeed100KToolStripMenuItem
+            // 
+            this.IICSpeed100KToolStripMenuItem.Name = "IICSpeed100KToolStripMenuItem";
+            this.IICSpeed100KToolStripMenuItem.Text = "100 kHz";
+            this.IICSpeed100KToolStripMenuItem.Click += new System.EventHandler(this.IICSpeed100KToolStripMenuItem_Click);
+            // 
+            // IICSpeed50KToolStripMenuItem
+            // 
+            this.IICSpeed50KToolStripMenuItem.Name = "IICSpeed50KToolStripMenuItem";
+            this.IICSpeed50KToolStripMenuItem.Text = "50 kHz";
+            this.IICSpeed50KToolStripMenuItem.Click += new System.EventHandler(this.IICSpeed50KToolStripMenuItem_Click);
             // 
             // toolStripMenuItem3
             // 
@@ -1350,5 +1382,10 @@ namespace USBtoI2C
         }
 
         #endregion
+
+        private System.Windows.Forms.ToolStripMenuItem i2CSpeedToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem IICSpeed400KToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem IICSpeed100KToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem IICSpeed50KToolStripMenuItem;
     }
 }

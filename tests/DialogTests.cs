@@ -106,6 +106,10 @@ namespace USBtoI2C.Tests
             Assert.Contains("6,000,000", freqs);
             Assert.Equal(PortLibrary.enum_I2CSpeed.I2C_CLOCK_1MHZ, app.Ui(() => app.Form.GetProtConfig().speed));
             Assert.Equal(PortLibrary.enum_I2CSpeed.I2C_CLOCK_1MHZ, BridgeSetting("I2C_SPEED"));
+            // Tools > I2C Speed
+            app.Ui(() => app.Get<ToolStripMenuItem>("IICSpeed400KToolStripMenuItem").PerformClick());
+            Assert.Equal(PortLibrary.enum_I2CSpeed.I2C_CLOCK_400KHZ, BridgeSetting("I2C_SPEED"));
+            Assert.Equal(PortLibrary.enum_I2CSpeed.I2C_CLOCK_400KHZ, app.Ui(() => app.Form.GetProtConfig().speed));
             app.Ui(() =>
             {
                 ProtConfig cfg = app.Form.GetProtConfig();
