@@ -57,6 +57,20 @@ namespace USBtoI2C.Tests
             Assert.StartsWith("Such variable already exists", dup);
             Assert.StartsWith("Not correct syntax!\r\nIt must be numeric", scale);
             Assert.StartsWith("Not correct syntax!\r\nIt must be hex", mask);
+
+            // a bad scale typed into the grid shows the form's message and the cell gets its value back
+            DataGridView grid = AppFixture.Field<DataGridView>(app.Get<VarSettingsForm>("theVarSettingsForm"), "dataGridViewVariables");
+            app.Ui(() => app.Form.LoadDataSettings());
+            Form box = app.StartModal(() =>
+            {
+                grid.CurrentCell = grid.Rows[0].Cells["ColScale"];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "x1";
+                grid.EndEdit();
+            });
+            Assert.Contains("It must be numeric", app.CloseMessageBox(box));
+            Assert.Equal("1", app.Ui(() => grid.Rows[0].Cells["ColScale"].Value.ToString()));
+            app.Ui(() => app.Form.Cancel());
         }
 
         [Fact]

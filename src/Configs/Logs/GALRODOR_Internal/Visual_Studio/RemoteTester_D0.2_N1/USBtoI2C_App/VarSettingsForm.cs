@@ -122,8 +122,8 @@ namespace USBtoI2C
                 dataGridViewVariables.Rows[n].Cells[2].Value = varStruct.VarSettings[i - 1].VariableName;
                 dataGridViewVariables.Rows[n].Cells[3].Value = varStruct.VarSettings[i - 1].Type;
                 dataGridViewVariables.Rows[n].Cells[4].Value = varStruct.VarSettings[i - 1].Sign;
-                dataGridViewVariables.Rows[n].Cells[5].Value = varStruct.VarSettings[i - 1].Scale;
-                dataGridViewVariables.Rows[n].Cells[6].Value = varStruct.VarSettings[i - 1].Offset;
+                dataGridViewVariables.Rows[n].Cells[5].Value = varStruct.VarSettings[i - 1].Scale.ToString();
+                dataGridViewVariables.Rows[n].Cells[6].Value = varStruct.VarSettings[i - 1].Offset.ToString();
                 dataGridViewVariables.Rows[n].Cells[7].Value = varStruct.VarSettings[i - 1].Color;
                 if (dataGridViewVariables.Rows[i - 1].Cells[1].Value.ToString().ToUpper() == "True".ToUpper())
                     VariableName.Items.Add(dataGridViewVariables.Rows[i - 1].Cells[2].Value);
