@@ -41,6 +41,13 @@ namespace USBtoI2C.Tests
             app.SetScript(script);
         }
 
+        /// <summary> A keyboard message as the control's window receives it (0x100 key down, 0x102 its character) </summary>
+        private static void KeyMessage(Control control, int msg, int wParam)
+        {
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(control, new object[] { Message.Create(control.Handle, msg, (IntPtr)wParam, IntPtr.Zero) });
+        }
+
         [Fact]
         public void StartFillsTheBridgeListAndTheTabs()
         {
@@ -155,12 +162,11 @@ namespace USBtoI2C.Tests
                     input.Focus();
                     foreach (char c in "r 08 x x p")
                         input.SelectedText = c.ToString();
-                    MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
                     for (int i = 0; i < 3; i++)
                     {
                         // the keyboard's Backspace: key down, then its character; then the paint that threw
-                        wndProc.Invoke(input, new object[] { Message.Create(input.Handle, 0x100, (IntPtr)Keys.Back, IntPtr.Zero) });
-                        wndProc.Invoke(input, new object[] { Message.Create(input.Handle, 0x102, (IntPtr)'\b', IntPtr.Zero) });
+                        KeyMessage(input, 0x100, (int)Keys.Back);
+                        KeyMessage(input, 0x102, '\b');
                         input.Refresh();
                     }
                     return input.Text;
@@ -217,11 +223,10 @@ namespace USBtoI2C.Tests
             app.Ui(() =>
             {
                 // Enter in the middle of a line: its character is queued before the key goes down, as the keyboard does
-                MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
                 input.Focus();
                 input.Select(4, 0);
-                input.BeginInvoke((Action)(() => wndProc.Invoke(input, new object[] { Message.Create(input.Handle, 0x102, (IntPtr)'\r', IntPtr.Zero) })));
-                wndProc.Invoke(input, new object[] { Message.Create(input.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero) });
+                input.BeginInvoke((Action)(() => KeyMessage(input, 0x102, '\r')));
+                KeyMessage(input, 0x100, (int)Keys.Return);
             });
             app.WaitIdle();
             Assert.Contains("11 22", app.Output);
