@@ -18,7 +18,7 @@ namespace USBtoI2C
         private void InitializeComponent()
         {
             this.labelAddress = new System.Windows.Forms.Label();
-            this.nudAddress = new System.Windows.Forms.NumericUpDown();
+            this.nudAddress = new TypedNumericUpDown();
             this.cbBootldrType = new System.Windows.Forms.CheckBox();
             this.buttonOK = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();

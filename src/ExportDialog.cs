@@ -130,8 +130,8 @@ namespace USBtoI2C
             comboBoxColor = new ComboBox();
             labelColors = new Label();
             tabPageSize = new TabPage();
-            numericUpDownHeight = new NumericUpDown();
-            numericUpDownWidth = new NumericUpDown();
+            numericUpDownHeight = new TypedNumericUpDown();
+            numericUpDownWidth = new TypedNumericUpDown();
             checkBoxRatio = new CheckBox();
             labelHeight = new Label();
             labelWidth = new Label();

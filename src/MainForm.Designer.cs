@@ -142,9 +142,9 @@ namespace USBtoI2C
             this.buttonToFile = new System.Windows.Forms.Button();
             this.checkBoxSendAllStrings = new System.Windows.Forms.CheckBox();
             this.labelRepeatCount = new System.Windows.Forms.Label();
-            this.numericUpDownRepeatCount = new System.Windows.Forms.NumericUpDown();
+            this.numericUpDownRepeatCount = new TypedNumericUpDown();
             this.labelScanPeriod = new System.Windows.Forms.Label();
-            this.numericUpDownScanPeriod = new System.Windows.Forms.NumericUpDown();
+            this.numericUpDownScanPeriod = new TypedNumericUpDown();
             this.imageList = new System.Windows.Forms.ImageList(this.components);
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);

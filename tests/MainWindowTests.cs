@@ -273,6 +273,19 @@ namespace USBtoI2C.Tests
                 Assert.Equal("42", app.Ui(() => Convert.ToString(table.Rows[rows - 1].Cells[1].Value)));
                 Assert.Equal(rows, app.Ui(() => app.Get<Chart.ChartFlag>("chart").GetPointCountMax()));
                 Assert.StartsWith("Ct=" + 2 * rows + " Rate=", StatusText("toolStripStatusLabelInfo"));
+
+                // a count typed into the box as the designer leaves it at start is the one Repeat runs
+                NumericUpDown count = app.Get<NumericUpDown>("numericUpDownRepeatCount");
+                app.Ui(() =>
+                {
+                    ((System.ComponentModel.ISupportInitialize)count).EndInit();
+                    TextBox box = count.Controls.OfType<TextBox>().Single();
+                    box.SelectAll();
+                    KeyMessage(box, 0x102, '3');
+                });
+                Click("buttonRepeat");
+                app.WaitIdle();
+                Assert.StartsWith("Ct=6 ", StatusText("toolStripStatusLabelInfo"));
             }
             finally
             {

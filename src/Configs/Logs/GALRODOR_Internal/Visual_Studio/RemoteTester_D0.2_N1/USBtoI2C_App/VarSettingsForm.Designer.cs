@@ -52,8 +52,8 @@ namespace USBtoI2C
             this.radioButtonCount = new System.Windows.Forms.RadioButton();
             this.labelScroll = new System.Windows.Forms.Label();
             this.labelPrintPacket = new System.Windows.Forms.Label();
-            this.numericUpDownScroll = new System.Windows.Forms.NumericUpDown();
-            this.numericUpDownPrintPacket = new System.Windows.Forms.NumericUpDown();
+            this.numericUpDownScroll = new TypedNumericUpDown();
+            this.numericUpDownPrintPacket = new TypedNumericUpDown();
             this.buttonLoad = new System.Windows.Forms.Button();
             this.buttonSave = new System.Windows.Forms.Button();
             this.imageListButtons = new System.Windows.Forms.ImageList(this.components);
