@@ -89,6 +89,10 @@ namespace USBtoI2C.Tests
             Assert.False(conv.ConvertDLDToIICScript(0x08, enumBootloaderType.HW, Write("len.dld", "FF38AABB\r\nFF39AABB0001\r\nFF39AABB00\r\n"), out script, out err));
             Assert.Equal("Fail as getting correct line length from dld file. 3 line error!", err);
             Assert.Equal("", script);
+
+            // a closing FF3B line shorter than its bootloader key
+            Assert.False(conv.ConvertDLDToIICScript(0x08, enumBootloaderType.HW, Write("end.dld", "FF38AABB\r\nFF39AABB0001\r\nFF3BAA\r\n"), out script, out err));
+            Assert.Equal("Fail as getting correct line length from dld file. 3 line error!", err);
         }
 
         [Fact]

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
+using System.Threading;
+using System.Threading.Tasks;
 using RemoteTester;
 using Xunit;
 
@@ -69,6 +71,19 @@ namespace USBtoI2C.Tests
             Assert.Equal(new[] { "MiniProg3/1234", "COM3" }, ports);
             Assert.Equal(0, tester.GetPower(out power));
             Assert.Equal(1, power);
+
+            // the power toggle runs on the window's thread, as the other calls do: it waits while that thread is busy
+            ManualResetEvent release = new ManualResetEvent(false);
+            app.Form.BeginInvoke((Action)(() => release.WaitOne(10000)));
+            Task<int> toggle = Task.Run(() => tester.TogglePower());
+            Thread.Sleep(1000);
+            tester.GetPower(out power);
+            release.Set();
+            Assert.Equal(1, power);
+            Assert.Equal(0, toggle.Result);
+            Assert.Equal(0, tester.GetPower(out power));
+            Assert.Equal(0, power);
+            ConnectPowered();
         }
 
         [Fact]

@@ -552,7 +552,7 @@ namespace USBtoI2C
 
         private enum_I2CSpeed GetSupportedSpeed(enum_I2CSpeed speed)
         {
-            if (!this.IsMiniProg3() && !this.IsTTBridge() && (!this.IsDVKProg1() && (!this.IsKitProg1MHz() && (this.cache.m_ProtConfigVar.speed == enum_I2CSpeed.I2C_CLOCK_1MHZ))))
+            if (!this.IsMiniProg3() && !this.IsTTBridge() && (!this.IsDVKProg1() && (!this.IsKitProg1MHz() && (speed == enum_I2CSpeed.I2C_CLOCK_1MHZ))))
             {
                 speed = enum_I2CSpeed.I2C_CLOCK_400KHZ;
             }

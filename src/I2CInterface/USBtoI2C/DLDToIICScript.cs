@@ -96,7 +96,7 @@ namespace USBtoI2C
                             return false;
                         }
                         
-                        if (str.Substring(4, BOOTCMD.Length) != BOOTCMD)
+                        if (4 + BOOTCMD.Length <= str.Length && str.Substring(4, BOOTCMD.Length) != BOOTCMD)
                         {
                             strError = "Fail as getting correct bootloader key from dll.";
                             strError += " " + str_num.ToString() + " line error!";
@@ -203,10 +203,10 @@ namespace USBtoI2C
                     sw.Write(script);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 script = "";
-                strError = "Script path directory does not exists!";
+                strError = ex.Message;
                 return false;
             }
             //End of copy

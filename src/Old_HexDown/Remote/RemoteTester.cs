@@ -51,6 +51,8 @@ namespace USBtoI2C
 
         public int TogglePower()
         {
+            if (formMain.InvokeRequired)
+                return (int) formMain.Invoke(new DelegateNoParam(TogglePower));     // Synchronisieren
             if (!IsConnected() || IsBusy())
                 return -1;
             else
