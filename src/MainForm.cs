@@ -737,7 +737,7 @@ namespace USBtoI2C
                 // Now rKeyStr is pathname of PSoC Designer instalation direrctory
 
                 maxSPnum = 10000;
-                for (int i = 1; i < 5; i++) {
+                for (int i = 4; i >= 1; i--) {
                     string   fname = rKeyStr + "Service_Pack_" + i + ".txt";
                     if (File.Exists(fname)) {
                         maxSPnum =   i;

@@ -24,6 +24,8 @@ namespace USBtoI2C
 			dest.PortName = PortName;
 			dest.flChartWinState = flChartWinState;
 			dest.protocol = protocol;
+			dest.Voltage1 = Voltage1;
+			dest.Voltage2 = Voltage2;
 			if (programmerCaps != null)
 			{
 				if (dest.programmerCaps == null)
@@ -31,6 +33,8 @@ namespace USBtoI2C
 				for (int i = 0; i < programmerCaps.Length; i++)
 					dest.programmerCaps[i] = programmerCaps[i];
 			}
+			else
+				dest.programmerCaps = null;
 		}
 	}
 }

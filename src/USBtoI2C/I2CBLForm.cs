@@ -232,20 +232,25 @@ namespace USBtoI2C
         {
             SolidBrush bkgrBrush = new SolidBrush(c);
             g.FillRectangle(bkgrBrush, 0, 0, r.Right, r.Bottom);
+            bkgrBrush.Dispose();
 
             SolidBrush textBrush = new SolidBrush(Color.Black);
             StringFormat stringFormat = new StringFormat();
             stringFormat.Alignment = StringAlignment.Center;
             stringFormat.LineAlignment = StringAlignment.Center;
             g.DrawString(text, f, textBrush, r, stringFormat);
+            textBrush.Dispose();
+            stringFormat.Dispose();
 
             Pen p = new Pen(colorTL);
             g.DrawLine(p, 0, 0, r.Right, 0);
             g.DrawLine(p, 0, 0, 0, r.Bottom);
+            p.Dispose();
 
             p = new Pen(colorRB);
             g.DrawLine(p, r.Right - 1, r.Bottom - 1, 0, r.Bottom - 1);
             g.DrawLine(p, r.Right - 1, r.Bottom - 1, r.Right - 1, 0);                        
+            p.Dispose();
         }
 
         #endregion
@@ -405,9 +410,8 @@ namespace USBtoI2C
                 strError = "Port is not opened!";
                 return false;
             }
-            string port;
             int power;            
-            int hr = m_port.GetPower(out power, out port);
+            int hr = m_port.GetPower(out power, out strError);
             if (!SUCCEEDED(hr)) return false;
             if ((power == 0)&&(!externaly))
             {

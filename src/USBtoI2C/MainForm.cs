@@ -253,19 +253,24 @@ namespace USBtoI2C
         {
             SolidBrush brush = new SolidBrush(c);
             g.FillRectangle(brush, 0, 0, r.Right, r.Bottom);
+            brush.Dispose();
 
             SolidBrush blackBrush = new SolidBrush(Color.Black);
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Center;
             sf.LineAlignment = StringAlignment.Center;
             g.DrawString(text, f, blackBrush, r, sf);
+            blackBrush.Dispose();
+            sf.Dispose();
 
             Pen p = new Pen(colorTL);
             g.DrawLine(p, 0, 0, r.Right, 0);
             g.DrawLine(p, 0, 0, 0, r.Bottom);
+            p.Dispose();
             p = new Pen(colorRB);
             g.DrawLine(p, r.Right - 1, r.Bottom - 1, 0, r.Bottom - 1);
             g.DrawLine(p, r.Right - 1, r.Bottom - 1, r.Right - 1, 0);
+            p.Dispose();
         }
 
         /// <summary>
@@ -479,7 +484,7 @@ namespace USBtoI2C
 
         private void listToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            actList();
+            if (ShowWarningPrompt() == System.Windows.Forms.DialogResult.Yes) actList();
         }
 
         private void stopToolStripMenuItem_Click(object sender, System.EventArgs e)

@@ -75,6 +75,7 @@ namespace USBtoI2C
 			uint bytesReturned = GetPrivateProfileSectionNames(pReturnedString, bufferSize, fileName);
 			if (bytesReturned == 0)
 			{
+				Marshal.FreeCoTaskMem(pReturnedString);
 				sections = null;
 				return false;
 			}
@@ -248,6 +249,7 @@ namespace USBtoI2C
 			RegistryKey rk = Registry.CurrentUser.OpenSubKey(RegistryPath);
 			if(rk.GetValue(ValueName) == null)
 			{
+				rk.Close();
 				return false;
 			}
 			else

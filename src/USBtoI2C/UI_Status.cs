@@ -14,6 +14,7 @@ namespace USBtoI2C
             dest.FileAvailability = this.FileAvailability;
             dest.AutoDetection = this.AutoDetection;
             dest.Busy = this.Busy;
+            dest.m_hr = this.m_hr;
         }
     }
 

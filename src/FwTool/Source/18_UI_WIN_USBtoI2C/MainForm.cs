@@ -444,7 +444,7 @@ namespace USBtoI2C
             PersistantData.SetBottom(g_WindPlace.normalPosition.Bottom);
             PersistantData.SetRight(g_WindPlace.normalPosition.Right);
             
-            if(g_WindPlace.flags == 2)	//WPF_RESTORETOMAXIMIZED
+            if(g_WindPlace.flags == 2 || g_WindPlace.showCmd == 3)	//WPF_RESTORETOMAXIMIZED or SW_SHOWMAXIMIZED
                 PersistantData.SetMaximized(3);	//SW_MAXIMIZE
             else
                 PersistantData.SetMaximized(1);	//SW_SHOWNORMAL
@@ -778,7 +778,7 @@ namespace USBtoI2C
             if(guiStatusNow.programmerCaps == null)
                 return false;
             if(guiStatusPrev.programmerCaps == null)
-                return false;
+                return true;
             for(i=0; i<guiStatusNow.programmerCaps.Length; i++) 
                 if(guiStatusNow.programmerCaps[i] != guiStatusPrev.programmerCaps[i]) 
                     return true;
