@@ -1354,6 +1354,7 @@ namespace USBtoI2C
                     {
                         Bitmap bmp = SaveToBitmap(GetPictureParams());
                         bmp.Save(FileName, ImageFormat.Bmp);
+                        bmp.Dispose();
                     }
                     break;
                 case PictureFormat.METAFILE:
@@ -1373,6 +1374,8 @@ namespace USBtoI2C
             IntPtr hEmf = wmf.GetHenhmetafile();
             IntPtr hFile = CopyEnhMetaFile(hEmf, fileName);
             DeleteEnhMetaFile(hFile);
+            DeleteEnhMetaFile(hEmf);
+            wmf.Dispose();
         }
 
         private void SaveEmfToFile(string fileName)
@@ -1537,7 +1540,7 @@ namespace USBtoI2C
                         q = quote + "X" + quote + del;
                     str = str + tr + q + quote + g_VarStruct.VarSettings[Params.indexes[i]].VariableName + quote;
                 }
-                sb.AppendFormat(str);
+                sb.Append(str);
             }
 
             for (int i = 0; i < collData.dt.Rows.Count; i++)
@@ -1562,7 +1565,7 @@ namespace USBtoI2C
                 }
                 if (Params.pointIndex)
                 {
-                    sb.AppendFormat(del);
+                    sb.Append(del);
                 }
 
                 for (int k = 0; k < Params.indexes.Length; k++)
@@ -1571,13 +1574,13 @@ namespace USBtoI2C
                     int n = stContColumn[j] + 1;
                     String cell = collData.dt.Rows[i][n].ToString();
                     if (k != 0)
-                        sb.AppendFormat(del);
+                        sb.Append(del);
                     if (cell != "" && g_VarStruct.ChartSettingsStruct.AxisX_Type == enumAxisXUnits.ADDITIONAL)
                         sb.AppendFormat(collData.dtX[i].ToString());
                     if (g_VarStruct.ChartSettingsStruct.AxisX_Type == enumAxisXUnits.ADDITIONAL)
-                        sb.AppendFormat(del);
+                        sb.Append(del);
                     if (cell != "")
-                        sb.AppendFormat(cell);
+                        sb.Append(cell);
                 }
             }
             str = sb.ToString();
@@ -1678,7 +1681,7 @@ namespace USBtoI2C
 
         private void SaveEXCEL(out String str, CollectedData collData, ConfigData g_VarStruct, SaveParams Params, String FileName)
         {
-            str="";
+            str=null; // stays null unless the workbook is saved
 
             int[] stContColumn = null;
             g_VarStruct.GetAuxIndexTable(ref stContColumn);
@@ -1727,6 +1730,7 @@ namespace USBtoI2C
                         File.Delete(FileName);
                     wrap.SaveAs(wrkbook, FileName);
                     wrap.Close(wrkbook);
+                    str="";
                 }
                 catch (IOException)
                 {
@@ -1734,8 +1738,9 @@ namespace USBtoI2C
                     wrap.CloseWithOutSave(wrkbook);
                     return;
                 }
-                catch(Exception)
+                catch(Exception ex)
                 {
+                    MessageBox.Show("Can't save the file '" + FileName + "': " + ex.Message, "Error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     wrap.CloseWithOutSave(wrkbook);
                     return;
                 }
@@ -1753,6 +1758,7 @@ namespace USBtoI2C
                     Bitmap bmp = SaveToBitmap(bmpParams);
                     FileName = FileName + "bmp";
                     bmp.Save(FileName, ImageFormat.Bmp);
+                    bmp.Dispose();
                     break;
                 case PictureFormat.METAFILE:
                     Metafile wmf = SaveToMetafile(bmpParams);
@@ -1760,6 +1766,8 @@ namespace USBtoI2C
                     IntPtr hEmf = wmf.GetHenhmetafile();
                     IntPtr hFile = CopyEnhMetaFile(hEmf, FileName);
                     DeleteEnhMetaFile(hFile);
+                    DeleteEnhMetaFile(hEmf);
+                    wmf.Dispose();
                     break;
             }
             SendMail(FileName);
@@ -1805,7 +1813,8 @@ namespace USBtoI2C
                 case DataFormat.NONE:
                     break;
             }
-            SendMail(FileName);
+            if (Str != null)
+                SendMail(FileName);
             Application.UseWaitCursor = false;
         }
 
@@ -1834,7 +1843,7 @@ namespace USBtoI2C
                 case 0: delimiter = ' '; break;
                 case 1: delimiter = '\t'; break;
                 case 2: delimiter = ','; break;
-                case 3: delimiter = ';'; break;
+                case 3: delimiter = ':'; break;
                 case 4: if (textBox1.Text != "") delimiter = Convert.ToChar(textBox1.Text); break;
                 default: delimiter = (char)(0); break;
             }

@@ -60,6 +60,8 @@ namespace USBtoI2C.Tests
                 app.Form.SetPointIndex(true);
             });
             Assert.Equal("'Index'|'Temp'|'Hum'\r\n0|42|23\r\n1|42|23\r\n2|42|23", File.ReadAllText(Send("Chart.txt")));
+            app.Ui(() => app.Form.SetCustomDelimiter("{"));
+            Assert.Equal("'Index'{'Temp'{'Hum'\r\n0{42{23\r\n1{42{23\r\n2{42{23", File.ReadAllText(Send("Chart.txt")));
 
             app.Ui(() => app.Form.SetFormat(enumFormat.XML));
             XElement chart = XDocument.Load(Send("Chart.xml")).Root;
@@ -78,6 +80,19 @@ namespace USBtoI2C.Tests
                 for (int i = 1; i <= 3; i++)
                     Assert.Equal(new[] { i - 1, 42.0, 23.0 }, sheet.GetRow(i).Cells.Select(c => c.NumericCellValue));
                 Assert.Null(sheet.GetRow(4));
+            }
+
+            // a workbook that cannot be written (a folder in the file's place) is reported
+            string xls = PersistantData.GetCurrentUserPath() + "Chart.xls";
+            File.Delete(xls);
+            Directory.CreateDirectory(xls);
+            try
+            {
+                Assert.Contains("Chart.xls", app.CloseMessageBox(app.StartModal(() => app.Form.SendMail())));
+            }
+            finally
+            {
+                Directory.Delete(xls);
             }
         }
 
