@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -20,6 +21,28 @@ namespace USBtoI2C.Tests
         public DialogTests(AppFixture app)
         {
             this.app = app;
+        }
+
+        // Draws the list of a grid's first colour cell with no colour selected, as Mono's grid shows it once its first
+        // edit of a combo cell (which it ends at once) has emptied the cell
+        private void DrawColourListWithNoneSelected(DataGridView grid)
+        {
+            app.Ui(() =>
+            {
+                grid.CurrentCell = grid.Rows[0].Cells["ColColor"];
+                grid.CurrentCell = grid.Rows[0].Cells["ColColor"];
+                ComboBox list = (ComboBox)grid.EditingControl;
+                list.SelectedIndex = -1;
+                try
+                {
+                    list.DrawToBitmap(new Bitmap(100, 20), new Rectangle(0, 0, 100, 20));
+                }
+                finally
+                {
+                    grid.CancelEdit();
+                    grid.EndEdit();
+                }
+            });
         }
 
         [Fact]
@@ -70,6 +93,7 @@ namespace USBtoI2C.Tests
             });
             Assert.Contains("It must be numeric", app.CloseMessageBox(box));
             Assert.Equal("1", app.Ui(() => grid.Rows[0].Cells["ColScale"].Value.ToString()));
+            DrawColourListWithNoneSelected(grid);
             app.Ui(() => app.Form.Cancel());
         }
 
@@ -94,6 +118,7 @@ namespace USBtoI2C.Tests
             Assert.Equal(20.0, app.Ui(() => chart.Flag_Amplitude));
             Assert.Equal(3, app.Ui(() => chart.Flag_Thickness));
             Assert.Equal(30.0, app.Ui(() => app.Get<ConfigData>("g_VarStruct").FlagsSettings[0].Position));
+            DrawColourListWithNoneSelected(AppFixture.Field<DataGridView>(flags, "dgvFlagsConfig"));
             app.Ui(() =>
             {
                 AppFixture.Field<MaskedTextBox>(flags, "tbAmplitude").Text = "10.000";

@@ -161,9 +161,9 @@ namespace USBtoI2C
 
         public void actShowFlagsChartSettings()
         {
+            flagsChartSettingsForm.Width = this.Width;
             int posX = (this.Location.X + this.Width / 2) - flagsChartSettingsForm.Width / 2;
             int posY = this.Location.Y + this.Height - this.Height / 6;
-            flagsChartSettingsForm.Width = this.Width;
             flagsChartSettingsForm.StartPosition = FormStartPosition.Manual;
             flagsChartSettingsForm.Location = new Point(posX, posY);
             flagsChartSettingsForm.LoadStructToForm(g_VarStruct);

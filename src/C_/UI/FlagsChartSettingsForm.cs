@@ -193,9 +193,11 @@ namespace USBtoI2C
             { 
                 string val = "";
                 e.DrawBackground();
+                if (e.Index < 0) return; // no item selected: nothing to draw
 
                 Color color = GlobalMethods.StringToColor(cb.Items[e.Index].ToString());
-                e.Graphics.FillRectangle(new SolidBrush(color), e.Bounds.X, e.Bounds.Y, e.Bounds.Height, e.Bounds.Height);
+                using (SolidBrush brush = new SolidBrush(color))
+                    e.Graphics.FillRectangle(brush, e.Bounds.X, e.Bounds.Y, e.Bounds.Height, e.Bounds.Height);
                 val = color.Name.ToString();
                 if (val == "ffff0001") 
                     val = "Red";
@@ -358,7 +360,7 @@ namespace USBtoI2C
                 try
                 {
                     Decimal val = Convert.ToDecimal(temp);
-                    if (val > 100)            
+                    if (val < 0 || val > 100)
                         throw new System.OverflowException();
                 }
                 catch (FormatException)

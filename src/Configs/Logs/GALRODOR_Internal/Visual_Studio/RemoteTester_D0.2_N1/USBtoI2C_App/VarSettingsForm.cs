@@ -114,9 +114,9 @@ namespace USBtoI2C
             for (int i = 1; i <= varStruct.VarSettings.Count; i++)
             {
                 dataGridViewVariables.Rows.Add();
+                n = dataGridViewVariables.Rows.Count - 1;
                 dataGridViewVariables.Rows[n].Height = 22;
                 dataGridViewVariables.Rows[n].Resizable = DataGridViewTriState.False;
-                n = dataGridViewVariables.Rows.Count - 1;
                 dataGridViewVariables.Rows[n].Cells[0].Value = i.ToString();
                 dataGridViewVariables.Rows[n].Cells[1].Value = varStruct.VarSettings[i - 1].Active;
                 dataGridViewVariables.Rows[n].Cells[2].Value = varStruct.VarSettings[i - 1].VariableName;
@@ -141,9 +141,9 @@ namespace USBtoI2C
             for (int i = 1; i <= varStruct.FlagsSettings.Count; i++)
             {
                 dataGridViewFlags.Rows.Add();
+                n = dataGridViewFlags.Rows.Count - 1;
                 dataGridViewFlags.Rows[n].Height = 22;
                 dataGridViewFlags.Rows[n].Resizable = DataGridViewTriState.False;
-                n = dataGridViewFlags.Rows.Count - 1;
                 dataGridViewFlags.Rows[n].Cells[0].Value = varStruct.FlagsSettings[i - 1].Number;
                 dataGridViewFlags.Rows[n].Cells[1].Value = varStruct.FlagsSettings[i - 1].Active;
                 dataGridViewFlags.Rows[n].Cells[2].Value = varStruct.FlagsSettings[i - 1].VariableName;
@@ -218,9 +218,9 @@ namespace USBtoI2C
             for (int i = 1; i <= 32; i++)
             {
                 dataGridViewVariables.Rows.Add();
+                n = dataGridViewVariables.Rows.Count - 1;
                 dataGridViewVariables.Rows[n].Height = 22;
                 dataGridViewVariables.Rows[n].Resizable = DataGridViewTriState.False;
-                n = dataGridViewVariables.Rows.Count - 1;
                 dataGridViewVariables.Rows[n].Cells[0].Value = i.ToString();
                 if (i > 7)
                     key = "Var";
@@ -238,9 +238,9 @@ namespace USBtoI2C
             for (int i = 1; i <= 16; i++)
             {
                 dataGridViewFlags.Rows.Add();
+                n = dataGridViewFlags.Rows.Count - 1;
                 dataGridViewFlags.Rows[n].Height = 22;
                 dataGridViewFlags.Rows[n].Resizable = DataGridViewTriState.False;
-                n = dataGridViewFlags.Rows.Count - 1;
                 dataGridViewFlags.Rows[n].Cells[0].Value = i.ToString();
                 dataGridViewFlags.Rows[n].Cells[2].Value = "";
                 dataGridViewFlags.Rows[n].Cells[3].Value = "gf" + Convert.ToString(i - 1, 16).ToUpper();
@@ -319,8 +319,11 @@ namespace USBtoI2C
             {
                 string strNameColor = "";
                 e.DrawBackground();
+                if (e.Index < 0)
+                    return; // no item selected: nothing to draw
                 Color color = GlobalMethods.StringToColor(cb.Items[e.Index].ToString());
-                e.Graphics.FillRectangle(new SolidBrush(color), e.Bounds.X, e.Bounds.Y, e.Bounds.Height, e.Bounds.Height);
+                using (SolidBrush brush = new SolidBrush(color))
+                    e.Graphics.FillRectangle(brush, e.Bounds.X, e.Bounds.Y, e.Bounds.Height, e.Bounds.Height);
                 strNameColor = color.Name.ToString();
                 if (strNameColor == "ffff0001")
                     strNameColor = "Red";
@@ -1003,7 +1006,10 @@ namespace USBtoI2C
             previousBitMaskValue = dataGridViewFlags.Rows[index].Cells[4].Value.ToString();
             dataGridViewFlags.Rows[index].Cells[4].Value = Name.PadLeft(8, '0').ToUpper();
             if (!ValidBitMask(index, false, out strError))
+            {
+                dataGridViewFlags.Rows[index].Cells[4].Value = previousBitMaskValue;
                 return -1;
+            }
             return 0;
         }
 
