@@ -363,10 +363,9 @@ namespace Chart
             using (Pen grid = new Pen(Color.Gainsboro))
             using (Pen axis = new Pen(Color.Black))
             using (SolidBrush text = new SolidBrush(ForeColor))
+            using (StringFormat right = new StringFormat { Alignment = StringAlignment.Far, LineAlignment = StringAlignment.Center })
+            using (StringFormat center = new StringFormat { Alignment = StringAlignment.Center })
             {
-                StringFormat right = new StringFormat { Alignment = StringAlignment.Far, LineAlignment = StringAlignment.Center };
-                StringFormat center = new StringFormat { Alignment = StringAlignment.Center };
-
                 double ys = m_AxisYScale ? NiceStep(y1 - y0, plot.Height / 30) : Math.Ceiling((y1 - y0) / Math.Max(1, plot.Height / 30));
                 for (double t = Math.Ceiling(y0 / ys) * ys; t <= y1 + ys * 1e-9; t += ys)
                 {

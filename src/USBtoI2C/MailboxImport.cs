@@ -199,6 +199,8 @@ namespace USBtoI2C
         string BoxTypeStr = "";
         for (int i = 0; i < childNodes.Count; i++)
         {
+          if (childNodes[i].Name.ToUpper() != "ProductionRegMap".ToUpper())
+            continue; // comments and other entries hold no register
           BoxTypeStr = childNodes[i].Attributes[6].Value;
           if ((BoxTypeStr == "Outbox" || BoxTypeStr == "Inbox")
             && childNodes[i].Name.ToUpper() == "ProductionRegMap".ToUpper())

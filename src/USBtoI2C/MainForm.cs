@@ -770,6 +770,7 @@ namespace USBtoI2C
                     case ".BMP":
                         chart.DrawToBitmap(w, h, out bmp);
                         bmp.Save(fname, System.Drawing.Imaging.ImageFormat.Bmp);
+                        bmp.Dispose();
                         break;
                     case ".EMF":
                         if (saveWaveDialog.FilterIndex == 2)

@@ -130,7 +130,7 @@ namespace USBtoI2C
             if (File.Exists(fileName))
             {
                 Result = ReadInt(Section, Key, Default);
-                return true;
+                return CheckIniKey(Section, Key);
             }
             else
             {
