@@ -46,6 +46,7 @@ namespace USBtoI2C
                     else if (LinesSize < richTextBoxInput.Lines.Length || LinesSize > richTextBoxInput.Lines.Length)
                     {
                         EmptyRTB = false;
+                        if (curLine == 0) Check_CTRL_ENTER = false; // after Ctrl+Enter the caret is below its line break: on the first line the flag is left over
 
                         if (curLine == 1 && richTextBoxInput.Lines[curLine].Length == 0 && richTextBoxInput.Lines[curLine - 1].Length == 0)
                         {

@@ -143,6 +143,18 @@ namespace USBtoI2C.Tests
             });
             app.Ui(() => input.SelectedText = "\n");
             Assert.Equal("  Syntax : OK", StatusText("toolStripStatusLabelSyntax"));
+
+            // Ctrl+Enter over a selected line break keeps the line count; Delete then joins the first line to the next
+            app.Ui(() =>
+            {
+                input.Text = "w 08 00 p\nr 08 x p";
+                input.Select(4, 10);
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(input, new object[] { new KeyEventArgs(Keys.Control | Keys.Return) });
+                input.SelectedText = "\n";
+                input.Select(4, 0);
+                KeyMessage(input, 0x100, (int)Keys.Delete);
+            });
+            Assert.Equal("w 08 x p", app.Ui(() => input.Text));
             app.Ui(() => app.Form.ClearEditor());
         }
 
@@ -211,6 +223,7 @@ namespace USBtoI2C.Tests
                 return cut + "|" + pasted + "|" + input.Text;
             });
             Assert.Equal("|" + text + text + "|", after);
+            Assert.Equal("\n", app.Ui(() => { app.Form.ClearEditor(); app.Form.actInsertRowBelow(); return input.Text; }).Replace("\r\n", "\n"));
         }
 
         [Fact]

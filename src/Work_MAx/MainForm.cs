@@ -63,7 +63,7 @@ namespace USBtoI2C
             int pos = richTextBoxInput.SelectionStart;
             int line = richTextBoxInput.GetLineFromCharIndex(richTextBoxInput.SelectionStart);
             int pos1 = richTextBoxInput.GetFirstCharIndexFromLine(line);
-            richTextBoxInput.SelectionStart = pos1 + richTextBoxInput.Lines[line].Length;
+            richTextBoxInput.SelectionStart = pos1 + (line < richTextBoxInput.Lines.Length ? richTextBoxInput.Lines[line].Length : 0);
             richTextBoxInput.SelectedText = "\r\n";
             richTextBoxInput.SelectionStart = pos;
             actProcessScriptEditor();

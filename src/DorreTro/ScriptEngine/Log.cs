@@ -281,7 +281,7 @@ namespace USBtoI2C
             {
                 CommandInfoVars cmdInfo = queueCommandsDest.Dequeue() as CommandInfoVars;
                 
-                if (cmdInfo == null) return;
+                if (cmdInfo == null) continue;
 
                 if (!cmdInfo.IsTransactionValid())
                 {
