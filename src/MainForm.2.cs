@@ -42,7 +42,7 @@ namespace USBtoI2C
             {
                 PosOfLine = richTextBoxInput.GetFirstCharIndexFromLine(k);
                 richTextBoxInput.Select(PosOfLine, 0);
-                CommandStart = PosOfLine;
+                CommandStart = richTextBoxInput.GetFirstCharIndexFromLine(FirstPos);
                 CommandEnd = richTextBoxInput.GetFirstCharIndexFromLine(SecondPos)
                            + linesRtb[SecondPos].Length
                            - richTextBoxInput.GetFirstCharIndexFromLine(FirstPos);
@@ -118,8 +118,8 @@ namespace USBtoI2C
                             CommandStart = richTextBoxInput.GetFirstCharIndexFromLine(k);
                         CSyntaxA.AnalizeCommand();
                         RedrawCommand();
-                        AfterAnalizeLexCount = CLexemT.LexemTable.Count;
                         CLexemT.Clear();
+                        AfterAnalizeLexCount = CLexemT.LexemTable.Count;
                     }
                 }
                 else
@@ -696,6 +696,7 @@ namespace USBtoI2C
 
                 // read the current event mask
                 nEventMask = Win32.SendMessage(richTextBoxInput.Handle, EM_GETEVENTMASK, 0, IntPtr.Zero);
+                Win32.SendMessage(richTextBoxInput.Handle, Win32.EM_SETEVENTMASK, 0, IntPtr.Zero); // no control events while reformatting
 
                 ProcessAllCommands();
 
@@ -741,7 +742,7 @@ namespace USBtoI2C
             int CurrentLineNumber = richTextBoxInput.GetLineFromCharIndex(richTextBoxInput.SelectionStart);
             StoreCurrent(ref CurrentSelectionStart, ref CurrentSelectionLength);
             ProcessCurrentCommand();
-            int AfterElementStart = richTextBoxInput.SelectionStart + richTextBoxInput.Lines[CurrentLineNumber].Length + 1;
+            int AfterElementStart = richTextBoxInput.GetFirstCharIndexFromLine(CurrentLineNumber) + richTextBoxInput.Lines[CurrentLineNumber].Length + 1;
 
             int BeforeElementStart = richTextBoxInput.SelectionStart - 1;
             if (BeforeElementStart < 0) BeforeElementStart = 0;

@@ -35,6 +35,7 @@ namespace USBtoI2C
                 eventMask = Win32.SendMessage(richTextBoxInput.Handle,
                 EM_GETEVENTMASK, (IntPtr)0,
                 IntPtr.Zero); // Current event mask 
+                Win32.SendMessage(richTextBoxInput.Handle, Win32.EM_SETEVENTMASK, (IntPtr)0, IntPtr.Zero); // No events while reformatting
 
                 if (richTextBoxInput.Text.Length != 0)
                 {

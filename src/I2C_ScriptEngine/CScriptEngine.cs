@@ -244,7 +244,10 @@ namespace I2C_ScriptEngine
             }
             catch (Exception e) when (e is ObjectDisposedException || e is InvalidOperationException)
             {
-                // the log's window closed during the run
+                // the log's window closed during the run: the engine is left ready for the next one
+                m_fStop = false;
+                m_stopEvent.Reset();
+                m_lastResult = hr;
             }
             finally
             {

@@ -254,7 +254,7 @@ namespace USBtoI2C
                 string strDir;
                 try
                 {
-                    strDir = Path.GetPathRoot(FileName);
+                    strDir = Path.GetDirectoryName(Path.GetFullPath(FileName));
                 }
                 catch (Exception)
                 {
@@ -863,8 +863,9 @@ namespace USBtoI2C
                 {
                     MessageBox.Show("Cannot access '" + this.saveInputScriptFileDialog.FileName + "' file! It is being used by another process.", "Warning!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show("Cannot save '" + this.saveInputScriptFileDialog.FileName + "' file! " + ex.Message, "Warning!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 this.CacheSaveScriptFileAsPath(this.GetPath(path));
             }
@@ -884,8 +885,9 @@ namespace USBtoI2C
                 {
                     MessageBox.Show("Cannot access '" + this.saveOutputScriptFileDialog.FileName + "' file! It is being used by another process.", "Warning!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show("Cannot save '" + this.saveOutputScriptFileDialog.FileName + "' file! " + ex.Message, "Warning!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 this.CacheSaveReceiveScriptFileAsPath(this.GetPath(path));
             }

@@ -507,10 +507,10 @@ namespace USBtoI2C
         {
           string fileName = FileName;
 
-          TurnOffTextChanged();
-
           if (!File.Exists(fileName))
             return -1;
+
+          TurnOffTextChanged();
 
           richTextBoxInput.LoadFile(fileName, RichTextBoxStreamType.PlainText);
           Process("all");
