@@ -381,7 +381,7 @@ namespace USBtoI2C
             // 
             this.saveOtherToolStripMenuItem.Name = "saveOtherToolStripMenuItem";
             this.saveOtherToolStripMenuItem.Text = "&Export...";
-            this.saveOtherToolStripMenuItem.Click += new System.EventHandler(this.sdaveOtherToolStripMenuItem_Click);
+            this.saveOtherToolStripMenuItem.Click += new System.EventHandler(this.saveOtherToolStripMenuItem_Click);
             // 
             // toolStripSeparator5
             // 
@@ -434,7 +434,7 @@ namespace USBtoI2C
             // 
             this.bProtocolConfig.Name = "bProtocolConfig";
             this.bProtocolConfig.Text = "&Protocol Configuration...";
-            this.bProtocolConfig.Click += new System.EventHandler(this.bToolStripMenuItem_Click);
+            this.bProtocolConfig.Click += new System.EventHandler(this.bProtocolConfig_Click);
             // 
             // i2CSpeedToolStripMenuItem
             // 
@@ -760,19 +760,19 @@ namespace USBtoI2C
             // 
             this.cutPopupMenu.Name = "cutPopupMenu";
             this.cutPopupMenu.Text = "Cu&t";
-            this.cutPopupMenu.Click += new System.EventHandler(this.cutToolStripMenuItem1_Click);
+            this.cutPopupMenu.Click += new System.EventHandler(this.cutPopupMenu_Click);
             // 
             // copyPopupMenu
             // 
             this.copyPopupMenu.Name = "copyPopupMenu";
             this.copyPopupMenu.Text = "&Copy";
-            this.copyPopupMenu.Click += new System.EventHandler(this.copyToolStripMenuItem1_Click);
+            this.copyPopupMenu.Click += new System.EventHandler(this.copyPopupMenu_Click);
             // 
             // pastePopupMenu
             // 
             this.pastePopupMenu.Name = "pastePopupMenu";
             this.pastePopupMenu.Text = "&Paste";
-            this.pastePopupMenu.Click += new System.EventHandler(this.pasteToolStripMenuItem1_Click);
+            this.pastePopupMenu.Click += new System.EventHandler(this.pastePopupMenu_Click);
             // 
             // toolStripMenuItem6
             // 
@@ -792,7 +792,7 @@ namespace USBtoI2C
             // 
             this.selectAllToolStripMenu.Name = "selectAllToolStripMenu";
             this.selectAllToolStripMenu.Text = "Select &All";
-            this.selectAllToolStripMenu.Click += new System.EventHandler(this.selectAllToolStripMenuItem1_Click);
+            this.selectAllToolStripMenu.Click += new System.EventHandler(this.selectAllToolStripMenu_Click);
             // 
             // richTextBoxOutput
             // 
@@ -819,7 +819,7 @@ namespace USBtoI2C
             // 
             this.clearWindowOutToolStripMenuItem.Name = "clearWindowOutToolStripMenuItem";
             this.clearWindowOutToolStripMenuItem.Text = "C&lear Window";
-            this.clearWindowOutToolStripMenuItem.Click += new System.EventHandler(this.commandLineToolStripMenuItem_Click);
+            this.clearWindowOutToolStripMenuItem.Click += new System.EventHandler(this.clearWindowOutToolStripMenuItem_Click);
             // 
             // toolStripMenuItem2
             // 
@@ -829,7 +829,7 @@ namespace USBtoI2C
             // 
             this.selectAllOutToolStripMenu.Name = "selectAllOutToolStripMenu";
             this.selectAllOutToolStripMenu.Text = "Select &All";
-            this.selectAllOutToolStripMenu.Click += new System.EventHandler(this.selectAllToolStripMenuItem2_Click);
+            this.selectAllOutToolStripMenu.Click += new System.EventHandler(this.selectAllOutToolStripMenu_Click);
             // 
             // tabPageChart
             // 
@@ -1183,7 +1183,7 @@ namespace USBtoI2C
             this.rbRX8.TabIndex = 2;
             this.rbRX8.Text = "RX8";
             this.rbRX8.UseVisualStyleBackColor = true;
-            this.rbRX8.CheckedChanged += new System.EventHandler(this.bRX8_CheckedChanged);
+            this.rbRX8.CheckedChanged += new System.EventHandler(this.rbRX8_CheckedChanged);
             // 
             // buttonSend
             // 

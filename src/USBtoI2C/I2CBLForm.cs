@@ -183,7 +183,7 @@ namespace USBtoI2C
 
         #region --- customer drawing of SB button ---
 
-        private void toolStripStatusLabel2_Paint(object sender, PaintEventArgs e)
+        private void tsLabelStatus_Paint(object sender, PaintEventArgs e)
         {
             Color c;
             string status;

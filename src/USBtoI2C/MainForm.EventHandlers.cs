@@ -340,7 +340,7 @@ namespace USBtoI2C
             actShowExportDialog();
         }
 
-        private void sdaveOtherToolStripMenuItem_Click(object sender, System.EventArgs e)
+        private void saveOtherToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             actShowExportDialog();
         }
@@ -497,7 +497,7 @@ namespace USBtoI2C
             actReset();
         }
 
-        private void commandLineToolStripMenuItem_Click(object sender, System.EventArgs e)
+        private void clearWindowOutToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             actClearMemo();
         }
@@ -522,17 +522,17 @@ namespace USBtoI2C
             actInsertRowBelow();
         }
 
-        private void cutToolStripMenuItem1_Click(object sender, System.EventArgs e)
+        private void cutPopupMenu_Click(object sender, System.EventArgs e)
         {
             actCut();
         }
 
-        private void copyToolStripMenuItem1_Click(object sender, System.EventArgs e)
+        private void copyPopupMenu_Click(object sender, System.EventArgs e)
         {
             actCopy();
         }
 
-        private void pasteToolStripMenuItem1_Click(object sender, System.EventArgs e)
+        private void pastePopupMenu_Click(object sender, System.EventArgs e)
         {
             actPaste();
         }
@@ -542,7 +542,7 @@ namespace USBtoI2C
             actClearMemo();
         }
 
-        private void selectAllToolStripMenuItem2_Click(object sender, System.EventArgs e)
+        private void selectAllOutToolStripMenu_Click(object sender, System.EventArgs e)
         {
             actSelectAll();
         }
@@ -552,7 +552,7 @@ namespace USBtoI2C
             actSelectAll();
         }
 
-        private void selectAllToolStripMenuItem1_Click(object sender, System.EventArgs e)
+        private void selectAllToolStripMenu_Click(object sender, System.EventArgs e)
         {
             actSelectAll();
         }
@@ -894,7 +894,7 @@ namespace USBtoI2C
             actShowFlagsChartSettings();
         }
 
-        private void bToolStripMenuItem_Click(object sender, EventArgs e)
+        private void bProtocolConfig_Click(object sender, EventArgs e)
         {
             actProtocolConfigDialog();
         }
@@ -909,7 +909,7 @@ namespace USBtoI2C
             if (rbSPI.Checked && IsPortOpened()) actSetProtocol(enum_Interfaces.SPI);
         }
 
-        private void bRX8_CheckedChanged(object sender, EventArgs e)
+        private void rbRX8_CheckedChanged(object sender, EventArgs e)
         {
             if (rbRX8.Checked && IsPortOpened()) actSetProtocol(enum_Interfaces.RX8);
         }

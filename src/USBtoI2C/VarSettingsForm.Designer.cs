@@ -58,7 +58,7 @@ namespace USBtoI2C
             this.buttonSave = new System.Windows.Forms.Button();
             this.imageListButtons = new System.Windows.Forms.ImageList(this.components);
             this.imageListColors = new System.Windows.Forms.ImageList(this.components);
-            this.buttoncCancel = new System.Windows.Forms.Button();
+            this.buttonCancel = new System.Windows.Forms.Button();
             this.buttonOk = new System.Windows.Forms.Button();
             this.openVariablesSettingsFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.saveVariablesSettingsFileDialog = new System.Windows.Forms.SaveFileDialog();
@@ -502,20 +502,20 @@ namespace USBtoI2C
             this.imageListColors.Images.SetKeyName(16, "SaddleBrown.bmp");
             this.imageListColors.Images.SetKeyName(17, "Seagreen.bmp");
             // 
-            // buttoncCancel
+            // buttonCancel
             // 
-            this.buttoncCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.buttoncCancel.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.buttoncCancel.ImageIndex = 1;
-            this.buttoncCancel.ImageList = this.imageListButtons;
-            this.buttoncCancel.Location = new System.Drawing.Point(260, 307);
-            this.buttoncCancel.Name = "buttoncCancel";
-            this.buttoncCancel.Padding = new System.Windows.Forms.Padding(6, 0, 0, 0);
-            this.buttoncCancel.Size = new System.Drawing.Size(70, 23);
-            this.buttoncCancel.TabIndex = 12;
-            this.buttoncCancel.Text = "    Cancel";
-            this.buttoncCancel.UseVisualStyleBackColor = true;
-            this.buttoncCancel.Click += new System.EventHandler(this.buttoncCancel_Click);
+            this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.buttonCancel.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.buttonCancel.ImageIndex = 1;
+            this.buttonCancel.ImageList = this.imageListButtons;
+            this.buttonCancel.Location = new System.Drawing.Point(260, 307);
+            this.buttonCancel.Name = "buttonCancel";
+            this.buttonCancel.Padding = new System.Windows.Forms.Padding(6, 0, 0, 0);
+            this.buttonCancel.Size = new System.Drawing.Size(70, 23);
+            this.buttonCancel.TabIndex = 12;
+            this.buttonCancel.Text = "    Cancel";
+            this.buttonCancel.UseVisualStyleBackColor = true;
+            this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
             // 
             // buttonOk
             // 
@@ -569,7 +569,7 @@ namespace USBtoI2C
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(507, 375);
-            this.Controls.Add(this.buttoncCancel);
+            this.Controls.Add(this.buttonCancel);
             this.Controls.Add(this.buttonOk);
             this.Controls.Add(this.buttonSave);
             this.Controls.Add(this.buttonLoad);
@@ -611,7 +611,7 @@ namespace USBtoI2C
         private System.Windows.Forms.Button buttonLoad;
         private System.Windows.Forms.Button buttonSave;
         private System.Windows.Forms.Button buttonOk;
-        private System.Windows.Forms.Button buttoncCancel;
+        private System.Windows.Forms.Button buttonCancel;
         private System.Windows.Forms.Label labelPrintPacket;
         private System.Windows.Forms.NumericUpDown numericUpDownScroll;
         private System.Windows.Forms.NumericUpDown numericUpDownPrintPacket;

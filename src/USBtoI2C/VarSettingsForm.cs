@@ -742,7 +742,7 @@ namespace USBtoI2C
             Accept();
         }
 
-        private void buttoncCancel_Click(object sender, EventArgs e)
+        private void buttonCancel_Click(object sender, EventArgs e)
         {
             Cancel();
         }
