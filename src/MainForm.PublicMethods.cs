@@ -22,9 +22,9 @@ namespace USBtoI2C
 
             int curLine     = richTextBoxInput.GetLineFromCharIndex(richTextBoxInput.SelectionStart);
             int startPos    = 0;
-            int endPos      = 0;
+            int selLength   = 0;
 
-            StoreCurrent(ref startPos, ref endPos);
+            StoreCurrent(ref startPos, ref selLength);
 
             Win32.POINT pnt = GetScrollPos();
             IntPtr eventMask = IntPtr.Zero;
@@ -114,7 +114,7 @@ namespace USBtoI2C
                             Check_DEL_BACKSPACE	= false;			
 
                             ProcessAllCommands();
-                            RestoreCurrent(startPos, endPos);
+                            RestoreCurrent(startPos, selLength);
                             SetScrollPos(pnt);
                         }
                     }
@@ -127,7 +127,7 @@ namespace USBtoI2C
                             // Только что была пустая.
                             ProcessAllCommands();
                             EmptyRTB = false;
-                            RestoreCurrent(startPos, endPos);
+                            RestoreCurrent(startPos, selLength);
                             SetScrollPos(pnt);
                         }
                         else

@@ -331,7 +331,7 @@ namespace USBtoI2C
         private void UpdateTable()
         {
             CLexemT.Clear();
-            CLexemT.LexemTable.AddRange(List);
+            CLexemT.LexemTable.AddRange(commandLexems);
         }
         //----------------------------------------------------------------------
         // GetRichBoxText(int CurrentLineNumber)
@@ -361,11 +361,11 @@ namespace USBtoI2C
         {
             if (status == "add")
             {
-                List.AddRange(CLexemT.LexemTable);
+                commandLexems.AddRange(CLexemT.LexemTable);
             }
             else if (status == "insert")
             {
-                List.InsertRange(0, CLexemT.LexemTable);
+                commandLexems.InsertRange(0, CLexemT.LexemTable);
             }
         }
 
@@ -557,7 +557,7 @@ namespace USBtoI2C
             int Count = 0;
             int index = 0;
 
-            List.Clear();
+            commandLexems.Clear();
             CLexemT.Clear();
 
             Command = GetRichBoxText(CurrentLineNumber);

@@ -63,10 +63,10 @@ namespace USBtoI2C
         private I2C_ScriptEngine.CSyntaxAnalizer    CSyntaxA;
         private ConfigData g_VarStruct = new ConfigData();
         private ConfigData CopyOfGVarStruct = new ConfigData();
-        private  Control ct = new Control();
+        private  Control helpParent = new Control();
         /* For copy-paste*/
         private bool InsertCmdLine = false;
-        private List<I2C_ScriptEngine.Lexem> List = new List<I2C_ScriptEngine.Lexem>();
+        private List<I2C_ScriptEngine.Lexem> commandLexems = new List<I2C_ScriptEngine.Lexem>();
         private int LinesSize = 0;
         private bool EmptyRTB = false;
         public bool Check_CTRL_ENTER = false;
@@ -381,14 +381,14 @@ namespace USBtoI2C
 
         string GenerateScript(int UpIndex,int DownIndex)
         {
-            int first = 0;
-            int next = 0;
-            StoreCurrent(ref first, ref next);
+            int start = 0;
+            int length = 0;
+            StoreCurrent(ref start, ref length);
             string sc = "";
             if (richTextBoxInput.Lines.Length == 0)
                 return "";
             /*************** Set needed settings************/
-            int selectionLentoInd = richTextBoxInput.SelectionLength;
+            int selectionLength = richTextBoxInput.SelectionLength;
             /***********************************************/
             int DownCInd = (richTextBoxInput.GetFirstCharIndexFromLine(DownIndex) + richTextBoxInput.Lines[DownIndex].Length);
             int UpCInd   = richTextBoxInput.GetFirstCharIndexFromLine(UpIndex);
@@ -400,9 +400,9 @@ namespace USBtoI2C
                 richTextBoxInput.SelectionStart = UpCInd;
                 richTextBoxInput.SelectionLength = len;
                 sc = richTextBoxInput.SelectedText;
-                if (selectionLentoInd == 0)
+                if (selectionLength == 0)
                     richTextBoxInput.SelectionLength = 0;
-                RestoreCurrent(first, next);
+                RestoreCurrent(start, length);
                 return sc;
             }
         }
@@ -786,18 +786,18 @@ namespace USBtoI2C
         private void InitChart()
         {
             ColorConverter converter = new ColorConverter();
-            int[] I = null;
-            g_VarStruct.GetIndexTable(ref I);
+            int[] indexes = null;
+            g_VarStruct.GetIndexTable(ref indexes);
             int i = 0;
             chart.RemoveAllSeries();
             int NumberOfActiveVars = g_VarStruct.GetActiveVarsCount();
             CSeries[] Var = new CSeries[NumberOfActiveVars];
             while (i != 32)
             {
-                if (I[i] == -1)
+                if (indexes[i] == -1)
                     break;
-                string Name = g_VarStruct.VarSettings[I[i]].VariableName;
-                Color cl = (Color)converter.ConvertFromString(g_VarStruct.VarSettings[I[i]].Color);
+                string Name = g_VarStruct.VarSettings[indexes[i]].VariableName;
+                Color cl = (Color)converter.ConvertFromString(g_VarStruct.VarSettings[indexes[i]].Color);
                 Var[i] = new CSeries();
                 Var[i].Name = Name;
                 Var[i].Cl = cl;
@@ -806,24 +806,24 @@ namespace USBtoI2C
             if (Var.Length != 0)
                 chart.CreateSeries(Var);
 
-            g_VarStruct.GetFlagsIndexTable(ref I);
+            g_VarStruct.GetFlagsIndexTable(ref indexes);
             i = 0;
             chart.Flag_RemoveAllSeries();
             NumberOfActiveVars = g_VarStruct.GetActiveFlagsCount();
             CFlagSeries[] Flg = new CFlagSeries[NumberOfActiveVars];
             while (i != 16)
             {
-                if (I[i] == -1)
+                if (indexes[i] == -1)
                     break;
 
-                string Name = g_VarStruct.FlagsSettings[I[i]].FlagName;
-                double Position = g_VarStruct.FlagsSettings[I[i]].Position;
-                Color cl = (Color)converter.ConvertFromString(g_VarStruct.FlagsSettings[I[i]].Color);
+                string Name = g_VarStruct.FlagsSettings[indexes[i]].FlagName;
+                double Position = g_VarStruct.FlagsSettings[indexes[i]].Position;
+                Color cl = (Color)converter.ConvertFromString(g_VarStruct.FlagsSettings[indexes[i]].Color);
                 Flg[i] = new CFlagSeries();
                 Flg[i].Name = Name;
                 Flg[i].cl = cl;
-                Flg[i].Position = g_VarStruct.FlagsSettings[I[i]].Position;
-                Flg[i].Visible = g_VarStruct.FlagsSettings[I[i]].Visible;
+                Flg[i].Position = g_VarStruct.FlagsSettings[indexes[i]].Position;
+                Flg[i].Visible = g_VarStruct.FlagsSettings[indexes[i]].Visible;
                 i++;
             }
             if (Flg.Length != 0)

@@ -14,7 +14,7 @@ namespace USBtoI2C
             string str = ""; //line from dld file
             string BOOTCMD = "";
             string strAddrBL = address.ToString("X0").PadLeft(2, '0').ToLower();
-            byte LinesSize = 0;
+            byte digitCount = 0;
             int index1 = 0;
             int index2 = 0;
             int str_num = 0;
@@ -134,14 +134,14 @@ namespace USBtoI2C
                 int octetsCnt = 0;
                 for (int j = 0; j < str.Length; j++)
                 {
-                    LinesSize++;
-                    if (LinesSize == 1) sb.Append(' ');
+                    digitCount++;
+                    if (digitCount == 1) sb.Append(' ');
 
                     sb.Append(str[j]);
-                    if (LinesSize == 2)
+                    if (digitCount == 2)
                     {
                         portionCnt++;
-                        LinesSize = 0;
+                        digitCount = 0;
                     }
                     if ((portionCnt == 16) || ((str.Length - 1) == j))
                     {

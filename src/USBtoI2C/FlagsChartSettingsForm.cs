@@ -87,7 +87,7 @@ namespace USBtoI2C
             this.chart = chart;
         }
 
-        public void UpdateFlagsChartSettingsContlols()
+        public void UpdateFlagsChartSettingsControls()
         {
             if (dgvFlagsConfig.Rows.Count == 0)
             {

@@ -38,7 +38,7 @@ namespace USBtoI2C
         bool externaly = false;
         bool aborted = false;
         bool busy = false;
-        bool checke = true;
+        bool fAutoDetect = true;
         bool fChange = false;
 
         private Color colorTL = Color.FromArgb(172, 168, 153);
@@ -47,7 +47,7 @@ namespace USBtoI2C
         //----- some helpers variables -----		
         private CScriptEngine ScriptEngine;
         private IPort m_port;
-        int cbPrelIndex = 0;       
+        int cbPrevIndex = 0;       
 
         public I2CBLForm()
         {
@@ -75,7 +75,7 @@ namespace USBtoI2C
         private void InitBL()
         {            
             labelFPath.Text = openBootloaderDialog.FileName;            
-            checke = true;
+            fAutoDetect = true;
             fChange = false;
             cbAddress.Items.Clear();
             cbAddress.Enabled = false;
@@ -84,7 +84,7 @@ namespace USBtoI2C
             ScriptEngine.SetPort(m_port);
             ScriptEngine.SetLog(this);
 
-            if (rbOff.Checked) { cbAddress.Enabled = true; LoadAddresses(); cbAddress.SelectedIndex = cbPrelIndex; }
+            if (rbOff.Checked) { cbAddress.Enabled = true; LoadAddresses(); cbAddress.SelectedIndex = cbPrevIndex; }
         }
         
         public void SetPort(IPort port)
@@ -390,7 +390,7 @@ namespace USBtoI2C
         {
             TimerUpdateStatus.Stop();
             busy = false;         
-            if (rbOff.Checked) cbPrelIndex = cbAddress.SelectedIndex;
+            if (rbOff.Checked) cbPrevIndex = cbAddress.SelectedIndex;
         }
 
         private delegate void UpdateFormDelegate(CmdInfo cmdInfo);
@@ -495,7 +495,7 @@ namespace USBtoI2C
                         cbAddress.Items.Add(Convert.ToString(devices[i], 16).PadLeft(2, '0').ToUpper());
                     cbAddress.SelectedIndex = 0;
                     cbAddress.Enabled = true;
-                    checke = false;
+                    fAutoDetect = false;
                 }
             }
             else
@@ -528,9 +528,9 @@ namespace USBtoI2C
         {
             if (rbOff.Checked)
             {
-                checke = true;
+                fAutoDetect = true;
                 LoadAddresses();
-                cbAddress.SelectedIndex = cbPrelIndex;                
+                cbAddress.SelectedIndex = cbPrevIndex;                
             }
         }
 
@@ -538,12 +538,12 @@ namespace USBtoI2C
         {
             if (rbOn.Checked)
             {
-                checke = true;
+                fAutoDetect = true;
                 fChange = false;
                 cbAddress.Enabled = false;
                  
-                cbPrelIndex = cbAddress.SelectedIndex;
-                if (cbPrelIndex == -1) cbPrelIndex = 0;
+                cbPrevIndex = cbAddress.SelectedIndex;
+                if (cbPrevIndex == -1) cbPrevIndex = 0;
                 cbAddress.Items.Clear();                
             }
         }        
@@ -570,7 +570,7 @@ namespace USBtoI2C
                 byte baseAddress = 0;                
                 if (rbOn.Checked)
                 {
-                    if (!checke) baseAddress = byte.Parse(cbAddress.Items[cbAddress.SelectedIndex].ToString(), System.Globalization.NumberStyles.AllowHexSpecifier);
+                    if (!fAutoDetect) baseAddress = byte.Parse(cbAddress.Items[cbAddress.SelectedIndex].ToString(), System.Globalization.NumberStyles.AllowHexSpecifier);
                     else
                     {
                         int result = AutoDetection(out baseAddress, out strError);
@@ -661,7 +661,7 @@ namespace USBtoI2C
         {
             TimerUpdateStatus.Stop();
             busy = false;
-            if (rbOff.Checked) cbPrelIndex = cbAddress.SelectedIndex;
+            if (rbOff.Checked) cbPrevIndex = cbAddress.SelectedIndex;
             return 0;
         }
 

@@ -354,7 +354,7 @@ namespace USBtoI2C
             }
         }
 
-        public bool AreVarsAndFlagsIdentical(ref ConfigData dest)
+        public bool AreVarsOrFlagsChanged(ref ConfigData dest)
         {
             bool flag = false;
             //check variable settings

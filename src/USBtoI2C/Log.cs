@@ -163,8 +163,8 @@ namespace USBtoI2C
 
                 if (rateMeter.timeCount == 20)
                 {
-                   long Rrate =  rateMeter.GetCurrentRate(); 
-                   UpdateStatusStripInfo("Ct="+rateMeter.totalSamples+" Rate="+Rrate+" smp/s"); 
+                   long rate =  rateMeter.GetCurrentRate(); 
+                   UpdateStatusStripInfo("Ct="+rateMeter.totalSamples+" Rate="+rate+" smp/s"); 
                 }
             }
             else
@@ -209,21 +209,21 @@ namespace USBtoI2C
 
                 lines = new string[Size];
 
-                int iii = 0;
+                int n = 0;
 
                 if (fFull)
                 {
                     for (int i = (lastActiveLine + 1); i < strLog.Length; i++)
                     {
-                        lines[iii] = strLog[i];
-                        iii++;
+                        lines[n] = strLog[i];
+                        n++;
                     }
                 }
 
                 for (int i = 0; i <= lastActiveLine; i++)
                 {
-                    lines[iii] = strLog[i];
-                    iii++;
+                    lines[n] = strLog[i];
+                    n++;
                 }
             }
 
@@ -237,16 +237,16 @@ namespace USBtoI2C
 
                 if (fFull) Size = count; else if (lastActiveLine + 1 - count < 0) Size = lastActiveLine + 1; else Size = count;
 
-                int iii = Size - 1;  
+                int n = Size - 1;  
                 int i = lastActiveLine;
 
                 lines = new string[Size];
 
-                while (iii >= 0)
+                while (n >= 0)
                 {
-                    lines[iii] = strLog[i];
+                    lines[n] = strLog[i];
                     i--;  if (i < 0) i = strLog.Length - 1;
-                    iii--;
+                    n--;
                 }
             }
         }
@@ -301,12 +301,11 @@ namespace USBtoI2C
             
             rateMeter.RateMeaterUpdateCount((UInt32)TrnCount);
             
-            String res  = "";
-            String ress = "";
+            String strResult = "";
 
-            String ress1 = "";
+            String strLine = "";
 
-            bool fVarsCmd = false;
+            bool fSucceeded = false;
 
             ((Chart.Chart)tChart).AutoRepaint = false;
 
@@ -316,29 +315,25 @@ namespace USBtoI2C
             {
                 cmdInfo = queueCommandsDest.Dequeue();
                 
-                fVarsCmd = GetCmdResult(cmdInfo, out ress);
+                fSucceeded = GetCmdResult(cmdInfo, out strResult);
 
-                res   += ress;
-
-                ress1 += ress;
+                strLine += strResult;
 
                 if (cmdInfo.NewLine)
                 {
-                    res += "\r\n";
-                    
-                    clOutput.AppendLine(ress1, cmdInfo.NewLine);
+                    clOutput.AppendLine(strLine, cmdInfo.NewLine);
 
-                    ress1 = "";
+                    strLine = "";
                 }
 
                 if (queueCommandsDest.Count == 0)
                 { 
-                    if (!cmdInfo.NewLine) clOutput.AppendLine(ress1, cmdInfo.NewLine);
+                    if (!cmdInfo.NewLine) clOutput.AppendLine(strLine, cmdInfo.NewLine);
                 }
 
                 if ((cmdInfo as CommandInfoVars) == null) continue;
 
-                if (fVarsCmd)
+                if (fSucceeded)
                     ProcessVarsCommand(cmdInfo as CommandInfoVars, ref sb);
             }
 
@@ -399,15 +394,15 @@ namespace USBtoI2C
                     tChart.Flag_DelAllSeries(z - g_VarStruct.ChartSettingsStruct.Scroll);
                 }
 
-                int iii                          = 0;
+                int pos                          = 0;
                 sb.Remove(0, sb.Length);
                 sb.Append("                                                                              ");
 
                 for(int j=0; j <g_VarStruct.FlagsSettings.Count; j++)
                 {
-                    iii = j*5 + 1;
+                    pos = j*5 + 1;
 
-                    if (g_VarStruct.GetFlagValue(j)) sb[iii] = 'X'; else sb[iii] = ' ';
+                    if (g_VarStruct.GetFlagValue(j)) sb[pos] = 'X'; else sb[pos] = ' ';
                 }
 
                 cmdCount = 0;
@@ -1004,7 +999,7 @@ namespace USBtoI2C
 
             CmdInfo cmdInfo = FileModeData.cmdInfo;
 
-            string STRCMD = "";
+            string strAddress = "";
 
             byte start_i;
 
@@ -1038,12 +1033,12 @@ namespace USBtoI2C
                 int address = (FileModeData.cmdInfo as CommandInfoI2C).Address;
                 
                 if((FileModeData.cmdInfo as CommandInfoI2C).Mode.ToUpper() == "S")              
-                     STRCMD = Convert.ToString((address<<1)+1, 16);
+                     strAddress = Convert.ToString((address<<1)+1, 16);
                 else  
-                     STRCMD = Convert.ToString(address, 16);
+                     strAddress = Convert.ToString(address, 16);
 
-                STRCMD = STRCMD.PadLeft(2, '0').ToUpper();
-                arguments[0] = STRCMD;    
+                strAddress = strAddress.PadLeft(2, '0').ToUpper();
+                arguments[0] = strAddress;    
                 start_i = 1;
             }
             else
@@ -1051,7 +1046,7 @@ namespace USBtoI2C
                 start_i = 0;
             }
 
-            object[] arrayOfObjcts =
+            object[] formatArgs =
                 new object[2] {stringForSB, arguments};
 
             for (int i = 0; i < FileModeData.data.Count; i++ )
@@ -1061,7 +1056,7 @@ namespace USBtoI2C
                     arguments[j] = FileModeData.data[i][j];                    
                 }
 
-                methodInfo.Invoke(stringBuilder, arrayOfObjcts);
+                methodInfo.Invoke(stringBuilder, formatArgs);
 
                 cmdInfo.timeStamp = FileModeData.timeStamp[i];
 

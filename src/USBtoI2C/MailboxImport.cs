@@ -208,9 +208,9 @@ namespace USBtoI2C
             g_VarsList.Add(new VarInfo());
             Variable = g_VarsList[g_VarsList.Count - 1];
             Variable.Offset = childNodes[i].Attributes[0].Value.Substring(2, 2);
-            Variable.BoxType = GetBoxSize(childNodes[i].Attributes[6].Value);
+            Variable.BoxType = GetBoxType(childNodes[i].Attributes[6].Value);
             Variable.VarName = childNodes[i].Attributes[3].Value;
-            Variable.VarType = GetBoxType(childNodes[i].Attributes[1].Value);
+            Variable.VarType = GetBoxSize(childNodes[i].Attributes[1].Value);
             g_VarsList[g_VarsList.Count - 1] = Variable;
           }
         }
@@ -224,16 +224,16 @@ namespace USBtoI2C
 			return 0;
 		}
 
-		private enumBoxSize GetBoxType(string BoxType)
+		private enumBoxSize GetBoxSize(string BoxSize)
 		{
 
 			enumBoxSize eBoxSize = enumBoxSize.Byte;
-			BoxType = BoxType.ToLower();
-			if(BoxType == "byte")
+			BoxSize = BoxSize.ToLower();
+			if(BoxSize == "byte")
 				eBoxSize = enumBoxSize.Byte;
-			else if(BoxType == "int")
+			else if(BoxSize == "int")
 				eBoxSize = enumBoxSize.Int;
-			else if(BoxType == "long")
+			else if(BoxSize == "long")
 				eBoxSize = enumBoxSize.Long;
 			else
 				eBoxSize = enumBoxSize.Byte;
@@ -255,16 +255,16 @@ namespace USBtoI2C
 			return strBoxtype;
 		}
 		
-		private enumBoxType GetBoxSize(string BoxSize)
+		private enumBoxType GetBoxType(string BoxType)
 		{
-			enumBoxType eBoxSize = enumBoxType.Inbox;
-			if(BoxSize.ToLower() == "inbox")
-				eBoxSize = enumBoxType.Inbox;
-			else if(BoxSize.ToLower() == "outbox")
-				eBoxSize = enumBoxType.Outbox;
+			enumBoxType eBoxType = enumBoxType.Inbox;
+			if(BoxType.ToLower() == "inbox")
+				eBoxType = enumBoxType.Inbox;
+			else if(BoxType.ToLower() == "outbox")
+				eBoxType = enumBoxType.Outbox;
 			else
-				eBoxSize = enumBoxType.Inbox;
-			return eBoxSize;
+				eBoxType = enumBoxType.Inbox;
+			return eBoxType;
 		}
 
 		private int GetInboxVars()

@@ -28,9 +28,9 @@ namespace USBtoI2C
             Application.DoEvents();
             if (this.guiStatusNow.protocol == enum_Interfaces.INTERFACE_I2C)
             {
-                object writeData;
+                object dataOut;
                 string errorMsg = "";
-                int statusCode = this.m_port.I2C_DataTransfer(0, 8, 0, null, out writeData, out errorMsg);
+                int statusCode = this.m_port.I2C_DataTransfer(0, 8, 0, null, out dataOut, out errorMsg);
             }
         }
 
@@ -615,8 +615,8 @@ namespace USBtoI2C
         {
             ProtConfig protConfig = this.GetProtConfig();
             string msg = "";
-            byte[] writeData = new byte[] { protConfig.interfaceVersion };
-            int rc = this.m_port.SPI_ConfigureBus(protConfig.BitOrder, protConfig.mode, protConfig.freq, writeData, out msg);
+            byte[] dataOut = new byte[] { protConfig.interfaceVersion };
+            int rc = this.m_port.SPI_ConfigureBus(protConfig.BitOrder, protConfig.mode, protConfig.freq, dataOut, out msg);
             if (!SUCCEEDED(rc))
             {
                 this.AppendTextToLog("Failed to initialize Bridge device! " + msg);
@@ -732,10 +732,10 @@ namespace USBtoI2C
                 this.actLoadPortList();
                 this.Load_UI_Settings();
                 this.richTextBoxInput.Focus();
-                string[] arrayTMP = Environment.GetCommandLineArgs();
-                if (arrayTMP.Length >= 2)
+                string[] args = Environment.GetCommandLineArgs();
+                if (args.Length >= 2)
                 {
-                    this.LoadScriptFromPath(arrayTMP[1].ToString());
+                    this.LoadScriptFromPath(args[1].ToString());
                 }
                 else
                 {

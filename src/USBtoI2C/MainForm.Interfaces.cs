@@ -167,7 +167,7 @@ namespace USBtoI2C
             flagsChartSettingsForm.StartPosition = FormStartPosition.Manual;
             flagsChartSettingsForm.Location = new Point(posX, posY);
             flagsChartSettingsForm.LoadStructToForm(g_VarStruct);
-            flagsChartSettingsForm.UpdateFlagsChartSettingsContlols();
+            flagsChartSettingsForm.UpdateFlagsChartSettingsControls();
             flagsChartSettingsForm.AddMessageFilter();
             flagsChartSettingsForm.Show();
             InitFlags();
@@ -209,7 +209,7 @@ namespace USBtoI2C
             Assembly assembly = Assembly.GetEntryAssembly();
             string path = Path.GetDirectoryName(assembly.Location);
             HelpPath = path + @"\HelpFile.chm";
-            Help.ShowHelp(ct, HelpPath);
+            Help.ShowHelp(helpParent, HelpPath);
         }
 
         public void actLoadVars()

@@ -96,7 +96,7 @@ namespace USBtoI2C
             theVarSettingsForm.SaveFormToData(ref g_VarStruct);
             g_VarStruct.CreateIndexTable();
 
-            if(g_VarStruct.AreVarsAndFlagsIdentical(ref CopyOfGVarStruct))
+            if(g_VarStruct.AreVarsOrFlagsChanged(ref CopyOfGVarStruct))
             {
                 //Not in DeviceSpecificSaveSettings(for files like mcp2200.ini): user could modify and save values from VarSettingsForm
                 actLoadVars();
@@ -404,47 +404,47 @@ namespace USBtoI2C
          */
         void LoadWindowPlacement()
         {
-            Win32.WINDOWPLACEMENT g_WindPlace;
-            g_WindPlace = new Win32.WINDOWPLACEMENT();
-            g_WindPlace.length = Marshal.SizeOf(g_WindPlace);
-            Win32.GetWindowPlacement(this.Handle, ref g_WindPlace);
+            Win32.WINDOWPLACEMENT placement;
+            placement = new Win32.WINDOWPLACEMENT();
+            placement.length = Marshal.SizeOf(placement);
+            Win32.GetWindowPlacement(this.Handle, ref placement);
             
 
             bool restoreSizeLocation;
 
-            restoreSizeLocation = PersistantData.GetTop(out g_WindPlace.normalPosition.Top);
+            restoreSizeLocation = PersistantData.GetTop(out placement.normalPosition.Top);
             if(! restoreSizeLocation)
                 return;
-            restoreSizeLocation = PersistantData.GetLeft(out g_WindPlace.normalPosition.Left);
+            restoreSizeLocation = PersistantData.GetLeft(out placement.normalPosition.Left);
             if(! restoreSizeLocation)
                 return;
-            restoreSizeLocation = PersistantData.GetBottom(out g_WindPlace.normalPosition.Bottom);
+            restoreSizeLocation = PersistantData.GetBottom(out placement.normalPosition.Bottom);
             if(! restoreSizeLocation)
                 return;
-            restoreSizeLocation = PersistantData.GetRight(out g_WindPlace.normalPosition.Right);
+            restoreSizeLocation = PersistantData.GetRight(out placement.normalPosition.Right);
             if(! restoreSizeLocation)
                 return;
-            restoreSizeLocation = PersistantData.GetMaximized(out g_WindPlace.showCmd);
+            restoreSizeLocation = PersistantData.GetMaximized(out placement.showCmd);
             if(! restoreSizeLocation)
                 return;
 
-            g_WindPlace.length = Marshal.SizeOf(typeof(Win32.WINDOWPLACEMENT));
-            Win32.SetWindowPlacement(this.Handle, ref g_WindPlace);
+            placement.length = Marshal.SizeOf(typeof(Win32.WINDOWPLACEMENT));
+            Win32.SetWindowPlacement(this.Handle, ref placement);
         }
 
         void SaveWindowPlacement()
         {
-            Win32.WINDOWPLACEMENT g_WindPlace;
-            g_WindPlace = new Win32.WINDOWPLACEMENT();
-            g_WindPlace.length = Marshal.SizeOf(g_WindPlace);
-            Win32.GetWindowPlacement(this.Handle, ref g_WindPlace);
+            Win32.WINDOWPLACEMENT placement;
+            placement = new Win32.WINDOWPLACEMENT();
+            placement.length = Marshal.SizeOf(placement);
+            Win32.GetWindowPlacement(this.Handle, ref placement);
             
-            PersistantData.SetTop(g_WindPlace.normalPosition.Top);
-            PersistantData.SetLeft(g_WindPlace.normalPosition.Left);
-            PersistantData.SetBottom(g_WindPlace.normalPosition.Bottom);
-            PersistantData.SetRight(g_WindPlace.normalPosition.Right);
+            PersistantData.SetTop(placement.normalPosition.Top);
+            PersistantData.SetLeft(placement.normalPosition.Left);
+            PersistantData.SetBottom(placement.normalPosition.Bottom);
+            PersistantData.SetRight(placement.normalPosition.Right);
             
-            if(g_WindPlace.flags == 2 || g_WindPlace.showCmd == 3)	//WPF_RESTORETOMAXIMIZED or SW_SHOWMAXIMIZED
+            if(placement.flags == 2 || placement.showCmd == 3)	//WPF_RESTORETOMAXIMIZED or SW_SHOWMAXIMIZED
                 PersistantData.SetMaximized(3);	//SW_MAXIMIZE
             else
                 PersistantData.SetMaximized(1);	//SW_SHOWNORMAL

@@ -950,13 +950,13 @@ namespace USBtoI2C
             return 0;
         }
 
-        public int SetVarOffset(int index, string scale, out string strError)
+        public int SetVarOffset(int index, string offset, out string strError)
         {
             strError = "";
             if (index < 0 || index > 31)
                 return -1;
             previousOffsetValue = dataGridViewVariables.Rows[index].Cells[6].Value.ToString();
-            dataGridViewVariables.Rows[index].Cells[6].Value = scale;
+            dataGridViewVariables.Rows[index].Cells[6].Value = offset;
             if (!ValidOffset(index, false, out strError))
                 return -1;
             return 0;

@@ -613,7 +613,7 @@ namespace USBtoI2C
 
         }
 
-        static bool CheckValName(ConfigData varStruct, out int index)
+        static bool GetFirstActiveVariable(ConfigData varStruct, out int index)
         {
             index = 0;
             for (int i = 0; i < varStruct.VarSettings.Count; i++)
@@ -790,7 +790,7 @@ namespace USBtoI2C
 
 
             int index;
-            bool result = CheckValName(varStruct, out index);
+            bool result = GetFirstActiveVariable(varStruct, out index);
 
             GetFlagsCount(out tempInt);
             string strTempFlagsKey;
@@ -1067,7 +1067,7 @@ namespace USBtoI2C
 
 
             int index;
-            bool result = CheckValName(varStruct, out index);
+            bool result = GetFirstActiveVariable(varStruct, out index);
 
             GetFlagsCount(out tempInt);
             string strTempFlagsKey;
@@ -1281,7 +1281,7 @@ namespace USBtoI2C
             SetFlagsCount(varStruct.FlagsSettings.Count);
 
             int index;
-            bool val = CheckValName(varStruct, out index);
+            bool val = GetFirstActiveVariable(varStruct, out index);
 
             string strTempFlagsKey;
 
