@@ -1386,7 +1386,7 @@ namespace USBtoI2C
         public void SaveEmfToFile(string fileName, EmfType emfType, int width, int height)
         {
             PictureParams emfParams = GetPictureParams();
-            emfParams.fEnhanced = (emfType == EmfType.EmfPlusDual) ? true : false;
+            emfParams.fEnhanced = (emfType == EmfType.EmfPlusDual);
             emfParams.width = width;
             emfParams.height = height;
             SaveEmfToFile(fileName, emfParams);

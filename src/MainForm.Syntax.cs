@@ -826,7 +826,7 @@ namespace USBtoI2C
         {
             int CurrentSelectionStart = 0;
             int CurrentSelectionLength = 0;
-            int AfterElementStart = 0, AfterElementStart1 = 0, BeforeElementStart = 0;
+            int AfterElementStart = 0, BeforeElementStart = 0;
             int CurrentLineNumber = richTextBoxInput.GetLineFromCharIndex(richTextBoxInput.SelectionStart);
 
             StoreCurrent(ref CurrentSelectionStart, ref CurrentSelectionLength);
@@ -835,7 +835,6 @@ namespace USBtoI2C
 
             AfterElementStart = richTextBoxInput.GetFirstCharIndexFromLine(CurrentLineNumber)
                               + richTextBoxInput.Lines[CurrentLineNumber].Length + 1;
-            AfterElementStart1 = AfterElementStart;
 
             if (CLexemT.LexemTable.Count == 1
                 && CLexemT.LexemTable[CLexemT.LexemTable.Count - 1].LexType == LexemType.BREAK)
@@ -848,7 +847,7 @@ namespace USBtoI2C
                 ProcessCurrentCommand();
             }
 
-            richTextBoxInput.Select(AfterElementStart1, 0);
+            richTextBoxInput.Select(AfterElementStart, 0);
             ProcessCurrentCommand();
             RestoreCurrent(CurrentSelectionStart, CurrentSelectionLength);
         }

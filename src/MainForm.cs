@@ -416,8 +416,7 @@ namespace USBtoI2C
               
         private bool CheckReadByte(int mode)
         {
-            byte mask = 0x01;
-            if ((mode & mask) != 0)
+            if ((mode & I2C_ScriptEngine.TypeDataIn.READ) != 0)
                 return true;
             return false;
         }
@@ -488,7 +487,7 @@ namespace USBtoI2C
             int i;
             i1 = richTextBoxInput.SelectionStart;
             i = richTextBoxInput.GetLineFromCharIndex(i1);
-            i2 = i1 - (int)Win32.SendMessage(richTextBoxInput.Handle, (uint)EM_LINEINDEX, -1, IntPtr.Zero);
+            i2 = i1 - (int)Win32.SendMessage(richTextBoxInput.Handle, EM_LINEINDEX, -1, IntPtr.Zero);
 
             toolStripStatusLabelPos.Text = (i += 1) + " : " + (i2 += 1);
         }

@@ -13,7 +13,6 @@ namespace USBtoI2C
             strError = "";
             string str = ""; //line from dld file
             string BOOTCMD = "";
-            string strAddrBL = address.ToString("X0").PadLeft(2, '0').ToLower();
             byte digitCount = 0;
             int index1 = 0;
             int index2 = 0;

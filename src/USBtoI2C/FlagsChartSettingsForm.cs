@@ -198,7 +198,7 @@ namespace USBtoI2C
                 Color color = GlobalMethods.StringToColor(cb.Items[e.Index].ToString());
                 using (SolidBrush brush = new SolidBrush(color))
                     e.Graphics.FillRectangle(brush, e.Bounds.X, e.Bounds.Y, e.Bounds.Height, e.Bounds.Height);
-                val = color.Name.ToString();
+                val = color.Name;
                 if (val == "ffff0001") 
                     val = "Red";
 
@@ -378,7 +378,7 @@ namespace USBtoI2C
                     dgvFlagsConfig.Rows[rowIndex].Cells["ColPosition"].Value = previousPositionValue;
                     strError = "Too long Position value!" + '\r' + '\n' + "It must be in 0..100% range.";
                     if (state)
-                        MessageBox.Show(strError, "Long variable value!".ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        MessageBox.Show(strError, "Long variable value!", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return false;
                 }
                 catch (Exception)
@@ -449,7 +449,7 @@ namespace USBtoI2C
                     tbAmplitude.Text = Amplitude.ToString(".000");
                     tbAmplitude.Focus();
                     val = "Too long Position value!" + '\r' + '\n' + "It must be in 0..100% range.";
-                    MessageBox.Show(val, "Long variable value!".ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(val, "Long variable value!", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return false;
                 }
                 catch (Exception)
@@ -519,7 +519,7 @@ namespace USBtoI2C
                     tbThickness.Text = Thickness.ToString();
                     tbThickness.Focus();
                     val = "Too long Position value!" + '\r' + '\n' + "It must be in 0..5 range.";
-                    MessageBox.Show(val, "Long variable value!".ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(val, "Long variable value!", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return false;
                 }
                 catch (Exception)

@@ -275,7 +275,7 @@ namespace USBtoI2C
 
         private bool CheckReadByte(int mode)
         {            
-            if ((mode & 0x01) != 0x00) return true; else return false;
+            if ((mode & TypeDataIn.READ) != 0x00) return true; else return false;
         }
 
         bool IsNACKED(CmdInfo cmdInfo, out string strNACKedInfo)        

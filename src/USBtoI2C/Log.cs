@@ -307,7 +307,7 @@ namespace USBtoI2C
 
             bool fSucceeded = false;
 
-            ((Chart.Chart)tChart).AutoRepaint = false;
+            tChart.AutoRepaint = false;
 
             CmdInfo cmdInfo;
 
@@ -337,9 +337,9 @@ namespace USBtoI2C
                     ProcessVarsCommand(cmdInfo as CommandInfoVars, ref sb);
             }
 
-            ((Chart.Chart)tChart).AutoRepaint = true;
+            tChart.AutoRepaint = true;
 
-            ((Control)tChart).Invalidate();
+            tChart.Invalidate();
 
             labelFV.Text = sb.ToString();
 
@@ -481,9 +481,7 @@ namespace USBtoI2C
         #region Execute Commands and append to Log
         private bool GetCmdResult(CmdInfo cmdInfo, out String strResult)
         {
-            bool Result = false;
-
-            Result = cmdInfo.GetCmdResult(out strResult);
+            bool Result = cmdInfo.GetCmdResult(out strResult);
 
             switch (cmdInfo.GetCmdType())
             {

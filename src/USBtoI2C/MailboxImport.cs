@@ -97,15 +97,13 @@ namespace USBtoI2C
 		
 		public int LoadVarsToStruct(ref ConfigData varStruct)
 		{
-			int outboxVarSize = -1;
 			VariablesPersistantData.SetVarsIniFileName(FileName);
-			outboxVarSize = OutboxVarList.Count;
 			string Active = "";
 			string VarName = "";
 			enumBoxSize eBoxSize = enumBoxSize.Byte;
 			string Color = "Black";
 			string Prefix = "Key";
-			int OutboxVarCount = outboxVarSize;
+			int OutboxVarCount = OutboxVarList.Count;
 			int Index = -1;
 			for(int i = 1; i <= 32; i++)
 			{
@@ -135,9 +133,9 @@ namespace USBtoI2C
 				curVarSettings.Active = Convert.ToBoolean(Active);
 				curVarSettings.VariableName = VarName;
 				curVarSettings.Type = GetStringBoxType(eBoxSize);
-				curVarSettings.Sign = Convert.ToBoolean("False");
-				curVarSettings.Scale = Convert.ToDouble("1");
-				curVarSettings.Offset = Convert.ToDouble("0");
+				curVarSettings.Sign = false;
+				curVarSettings.Scale = 1;
+				curVarSettings.Offset = 0;
 				curVarSettings.Color = Color;
 				varStruct.VarSettings[i-1] = curVarSettings;
 			}
@@ -145,11 +143,11 @@ namespace USBtoI2C
 			{
 				FlagSettings curFlagSettings = varStruct.FlagsSettings[i-1];
 				curFlagSettings.Number = i;
-				curFlagSettings.Active = Convert.ToBoolean("False");
+				curFlagSettings.Active = false;
 				curFlagSettings.VariableName = "";
 				curFlagSettings.FlagName = "gf" + Convert.ToString(i-1, 16).ToUpper();
 				curFlagSettings.BitMask = "00000000";
-				curFlagSettings.Inversion = Convert.ToBoolean("False");
+				curFlagSettings.Inversion = false;
 				varStruct.FlagsSettings[i-1] = curFlagSettings;
 			}
 			return 0;

@@ -64,8 +64,7 @@ namespace USBtoI2C
                 message = "Devices list:  8bit  7bit";
                 for (int i = 0; i < deviceList.Length; i++)
                 {
-                    string[] strArray1 = new string[] { message, "\r\n     address:  ", Convert.ToString(deviceList[i] << 1, 0x10).PadLeft(2, '0').ToUpper(), "    ", Convert.ToString(deviceList[i], 0x10).PadLeft(2, '0').ToUpper() };
-                    message = string.Concat(strArray1);
+                    message = string.Concat(new string[] { message, "\r\n     address:  ", Convert.ToString(deviceList[i] << 1, 0x10).PadLeft(2, '0').ToUpper(), "    ", Convert.ToString(deviceList[i], 0x10).PadLeft(2, '0').ToUpper() });
                 }
                 this.logSystem.AppendTextToLog(message);
             }
@@ -735,7 +734,7 @@ namespace USBtoI2C
                 string[] args = Environment.GetCommandLineArgs();
                 if (args.Length >= 2)
                 {
-                    this.LoadScriptFromPath(args[1].ToString());
+                    this.LoadScriptFromPath(args[1]);
                 }
                 else
                 {

@@ -211,12 +211,12 @@ namespace USBtoI2C
 
         private bool IsI2CBridge()
         {
-            return guiStatusNow.PortName.StartsWith("Bridge") ? true : false;
+            return guiStatusNow.PortName.StartsWith("Bridge");
         }
 
         private bool IsMiniProg3()
         {
-            return guiStatusNow.PortName.StartsWith("MiniProg3") ? true : false;
+            return guiStatusNow.PortName.StartsWith("MiniProg3");
         }
 
         /// <summary>
@@ -691,9 +691,7 @@ namespace USBtoI2C
 
         private void richTextBoxInput_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            System.Windows.Forms.MouseButtons button = e.Button;
-
-            switch (button)
+            switch (e.Button)
             {
                 case MouseButtons.Right:
                     richTextBoxInput.Focus();
@@ -703,9 +701,7 @@ namespace USBtoI2C
 
         private void richTextBoxOutput_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            System.Windows.Forms.MouseButtons button = e.Button;
-
-            switch (button)
+            switch (e.Button)
             {
                 case MouseButtons.Right:
                     richTextBoxOutput.Focus();
@@ -715,9 +711,7 @@ namespace USBtoI2C
 
         private void rtbDataCollector_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            System.Windows.Forms.MouseButtons button = e.Button;
-
-            switch (button)
+            switch (e.Button)
             {
                 case MouseButtons.Right:
                     rtbDataCollector.Focus();

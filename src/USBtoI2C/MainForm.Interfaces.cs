@@ -182,7 +182,7 @@ namespace USBtoI2C
             int ChartWidth, ChartHeight;
             GetChartSize(out ChartWidth, out ChartHeight);
             Bitmap map;
-            ((Chart.Chart)chart).DrawToBitmap(ChartWidth, ChartHeight, out map);
+            chart.DrawToBitmap(ChartWidth, ChartHeight, out map);
             Clipboard.SetImage(map);
         }
 
@@ -234,18 +234,18 @@ namespace USBtoI2C
 
         public void actHighQuality()
         {
-            ((Chart.Chart)chart).Smoothing = true;
+            chart.Smoothing = true;
             
         }
 
         public void actNormalQuality()
         {
-            ((Chart.Chart)chart).Smoothing = false;
+            chart.Smoothing = false;
         }
 
         public void actSetLinearChartScale()
         {
-            ((Chart.Chart)chart).AxisYScale = true;
+            chart.AxisYScale = true;
         }
 
         public void actSetHighQuality()
@@ -262,7 +262,7 @@ namespace USBtoI2C
 
         public void actSetLogChartScale()
         {
-            ((Chart.Chart)chart).AxisYScale = false;
+            chart.AxisYScale = false;
         }
 
         public void actProcessScriptEditor()
@@ -274,12 +274,12 @@ namespace USBtoI2C
         
         public void actLinePlot()
         {
-            ((Chart.Chart)chart).ChartView = Chart.enumChartView.LinePlot;
+            chart.ChartView = Chart.enumChartView.LinePlot;
         }
         
         public void actBarGraph()
         {
-            ((Chart.Chart)chart).ChartView = Chart.enumChartView.BarGraph;
+            chart.ChartView = Chart.enumChartView.BarGraph;
         }
         
       #endregion IActions
@@ -447,9 +447,7 @@ namespace USBtoI2C
 
         public int GetPower(out int power)
         {
-            int result = m_port.GetPower(out power, out m_sLastError);
-
-            return result;
+            return m_port.GetPower(out power, out m_sLastError);
         }
 
         public int SetSendAllStrings(bool state)
@@ -460,13 +458,13 @@ namespace USBtoI2C
 
       public int SetRepeatCount(int count)
       {
-        numericUpDownRepeatCount.Value = (Decimal)count;
+        numericUpDownRepeatCount.Value = count;
         return 0;
       }
 
       public int SetScanPeriod(int count)
       {
-        numericUpDownScanPeriod.Value = (Decimal)count;
+        numericUpDownScanPeriod.Value = count;
         return 0;
       }
 
@@ -505,19 +503,17 @@ namespace USBtoI2C
 
       public int LoadScriptFile(string FileName)
         {
-          string fileName = FileName;
-
-          if (!File.Exists(fileName))
+          if (!File.Exists(FileName))
             return -1;
 
           TurnOffTextChanged();
 
-          richTextBoxInput.LoadFile(fileName, RichTextBoxStreamType.PlainText);
+          richTextBoxInput.LoadFile(FileName, RichTextBoxStreamType.PlainText);
           Process("all");
 
           TurnOnTextChanged();
 
-          CacheOpenScriptFilePath(GetPath(fileName));
+          CacheOpenScriptFilePath(GetPath(FileName));
           return 0;
         }
 

@@ -199,16 +199,16 @@ namespace USBtoI2C
             {
                 if(cmdList[i].GetCmdType() == enumCmdType.I2C)
                 {
-                    if(! CheckReadByte(((CommandInfoI2C)(cmdList[i] as CommandInfoI2C)).dataIn[0].mode))
+                    if(! CheckReadByte((cmdList[i] as CommandInfoI2C).dataIn[0].mode))
                         continue;
                     
                     cmdInfo = cmdList[i];
-                    if(((CommandInfoI2C)(cmdInfo as CommandInfoI2C)).dataIn.Count == 1)
-                        ((CommandInfoI2C)(cmdInfo as CommandInfoI2C)).dataIn[0].mode = TypeDataIn.CHAR_ONCE; //Interpret as char
+                    if((cmdInfo as CommandInfoI2C).dataIn.Count == 1)
+                        (cmdInfo as CommandInfoI2C).dataIn[0].mode = TypeDataIn.CHAR_ONCE; //Interpret as char
                     else
                     {
-                        ((CommandInfoI2C)(cmdInfo as CommandInfoI2C)).dataIn[0].mode = TypeDataIn.CHAR; //Interpret as char
-                        ((CommandInfoI2C)(cmdInfo as CommandInfoI2C)).dataIn[((CommandInfoI2C)(cmdInfo as CommandInfoI2C)).dataIn.Count-1].mode |= TypeDataIn.TERMINATED;
+                        (cmdInfo as CommandInfoI2C).dataIn[0].mode = TypeDataIn.CHAR; //Interpret as char
+                        (cmdInfo as CommandInfoI2C).dataIn[(cmdInfo as CommandInfoI2C).dataIn.Count-1].mode |= TypeDataIn.TERMINATED;
                     }
                         
                     return;

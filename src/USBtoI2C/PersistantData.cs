@@ -95,8 +95,7 @@ namespace USBtoI2C
 
 		static private int ReadInt(string Section, string Key, int Default) // Does the actual ReadInt
 		{
-			int intvalue = GetPrivateProfileInt(Section, Key, Default, fileName);
-			return intvalue;
+			return GetPrivateProfileInt(Section, Key, Default, fileName);
 		}
 
 		static private bool ReadInt(string Section, string Key, int Default, out int Result)	// This is our ReadInt function
@@ -838,17 +837,17 @@ namespace USBtoI2C
 			if (GetInterfaceVersion(out val))
 				varStruct.interfaceVersion = (byte)val;
 			else
-				varStruct.interfaceVersion = (byte)0;
+				varStruct.interfaceVersion = 0;
 
 			if (GetTTBridgeI2CPins(out val))
 				varStruct.TTBridgeI2CPins = (byte)val;
 			else
-				varStruct.TTBridgeI2CPins = (byte)0;
+				varStruct.TTBridgeI2CPins = 0;
 
 			if (GetDVKProg1I2CPins(out val))
 				varStruct.DVKProg1I2CPins = (byte)val;
 			else
-				varStruct.DVKProg1I2CPins = (byte)0;
+				varStruct.DVKProg1I2CPins = 0;
 
 			if (MP3_RX8_GetBitsPerSec(out val))
 				varStruct.MP3_BITS_PER_SEC = val;

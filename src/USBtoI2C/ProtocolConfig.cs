@@ -45,7 +45,7 @@ namespace USBtoI2C
 
 		public void EnableI2CTab(bool val)
 		{
-			((Control)tControl.Controls[1]).Enabled = val;
+			tControl.Controls[1].Enabled = val;
 		}
 		private System.Windows.Forms.ComboBox cbTargetDevice;
 		private System.Windows.Forms.Label label1;
@@ -60,11 +60,11 @@ namespace USBtoI2C
         
         public void EnableSPITab(bool val)
         {
-            ((Control)tControl.Controls[0]).Enabled = val;
+            tControl.Controls[0].Enabled = val;
         }
         public void EnableRX8Tab(bool val)
         {
-            ((Control)tControl.Controls[2]).Enabled = val;
+            tControl.Controls[2].Enabled = val;
         }
         public void EnableTTBridgePins(bool val)
         {
@@ -113,13 +113,13 @@ namespace USBtoI2C
         }
         public void EnableClockSpeed(byte ctrlNumber, bool val)
         {
-            if (ctrlNumber == (byte)0) 
+            if (ctrlNumber == 0) 
                 this.rb400.Enabled = val;
-			else if (ctrlNumber == (byte)1)
+			else if (ctrlNumber == 1)
 				this.rb100.Enabled = val;
-			else if (ctrlNumber == (byte)2)
+			else if (ctrlNumber == 2)
 				this.rb50.Enabled = val;
-            else if (ctrlNumber == (byte)3)
+            else if (ctrlNumber == 3)
                 this.rb1MHz.Enabled = val;
         }
         private System.Windows.Forms.GroupBox gbDVKProg1;

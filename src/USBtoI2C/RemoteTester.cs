@@ -35,8 +35,7 @@ namespace USBtoI2C
 
         private bool IsBusy()
         {
-            bool o = formMain.IsBusy();
-            return o;
+            return formMain.IsBusy();
         }
 
         private bool IsConnected()

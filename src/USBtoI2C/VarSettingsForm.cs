@@ -84,8 +84,8 @@ namespace USBtoI2C
 
         private void LoadStructToForm(ConfigData varStruct)
         {
-            numericUpDownPrintPacket.Value = (decimal)varStruct.ChartSettingsStruct.Packet;
-            numericUpDownScroll.Value = (decimal)varStruct.ChartSettingsStruct.Scroll;
+            numericUpDownPrintPacket.Value = varStruct.ChartSettingsStruct.Packet;
+            numericUpDownScroll.Value = varStruct.ChartSettingsStruct.Scroll;
             radioButtonCount.Checked = false;
             radioButtonTime.Checked = false;
             if (varStruct.ChartSettingsStruct.AxisX_Type == enumAxisXUnits.eCount)
@@ -169,8 +169,7 @@ namespace USBtoI2C
             if (radioButtonTime.Checked)
                 type = enumAxisXUnits.eTime;
             varStruct.ChartSettingsStruct.AxisX_Type = type;
-            bool status = checkBoxAutoRange.Checked;
-            varStruct.ChartSettingsStruct.AutoRangeAxisY = status;
+            varStruct.ChartSettingsStruct.AutoRangeAxisY = checkBoxAutoRange.Checked;
             varStruct.ChartSettingsStruct.AxisYMin = Convert.ToInt32(maskedTextBoxMin.Text);
             varStruct.ChartSettingsStruct.AxisYMax = Convert.ToInt32(maskedTextBoxMax.Text);
             int j = 0;
@@ -292,7 +291,7 @@ namespace USBtoI2C
                     string str = dataGridViewFlags.Rows[i - 1].Cells[2].Value as string;
                     if (str == null) str = "";
 
-                    if (!CheckVarName(str.ToString()))
+                    if (!CheckVarName(str))
                         dataGridViewFlags.Rows[i - 1].Cells[2].Value = VariableName.Items[0].ToString();
                 }
                 else
@@ -324,7 +323,7 @@ namespace USBtoI2C
                 Color color = GlobalMethods.StringToColor(cb.Items[e.Index].ToString());
                 using (SolidBrush brush = new SolidBrush(color))
                     e.Graphics.FillRectangle(brush, e.Bounds.X, e.Bounds.Y, e.Bounds.Height, e.Bounds.Height);
-                strNameColor = color.Name.ToString();
+                strNameColor = color.Name;
                 if (strNameColor == "ffff0001")
                     strNameColor = "Red";
                 e.Graphics.DrawString(strNameColor, e.Font, Brushes.Black, e.Bounds.X + e.Bounds.Height + 2, e.Bounds.Y);
@@ -598,7 +597,7 @@ namespace USBtoI2C
                 dataGridViewVariables.Rows[rowIndex].Cells["ColScale"].Value = previousScaleValue;
                 strError = "Too long Scale value!\r\nIt must be in 16 byte range.";
                 if (state)
-                    MessageBox.Show(strError, "Long variable value!".ToString(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(strError, "Long variable value!", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
             catch (Exception)
@@ -1070,7 +1069,7 @@ namespace USBtoI2C
                     return;
                 if (!dataGridViewVariables.Rows[e.RowIndex].Cells[e.ColumnIndex].IsInEditMode)
                 {
-                    g_Value.RowIndex = Convert.ToInt32(e.RowIndex);
+                    g_Value.RowIndex = e.RowIndex;
                     cmsVarSettings.Show(dataGridViewVariables, g_Value.posX, g_Value.posY);
                 }
             }
@@ -1141,8 +1140,7 @@ namespace USBtoI2C
             }
             if (g_Value.digitsArr.Count > 0)
             {
-                ulong maxDigit = 0;
-                maxDigit = g_Value.digitsArr[0];
+                ulong maxDigit = g_Value.digitsArr[0];
                 for (int i = 0; i < g_Value.digitsArr.Count; i++)
                 {
                     if (g_Value.digitsArr[i] > maxDigit)

@@ -1335,8 +1335,7 @@ namespace USBtoI2C
 
 
                 strTempFlagsKey = "Flag" + i.ToString() + ".Position";
-                double Ttemp = varStruct.FlagsSettings[i - 1].Position;
-                SetFlags(Ttemp.ToString(), strTempFlagsKey);
+                SetFlags(varStruct.FlagsSettings[i - 1].Position.ToString(), strTempFlagsKey);
 
 
                 strTempFlagsKey = "Flag" + i.ToString() + ".Color";
