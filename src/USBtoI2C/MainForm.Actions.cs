@@ -421,15 +421,15 @@ namespace USBtoI2C
             {
                 return protocol;
             }
-            if ((this.programmerCaps[4] & 4) != 0)
+            if ((this.programmerCaps[4] & (int) enum_Interfaces.INTERFACE_I2C) != 0)
             {
                 return enum_Interfaces.INTERFACE_I2C;
             }
-            if ((this.programmerCaps[4] & 0x10) != 0)
+            if ((this.programmerCaps[4] & (int) enum_Interfaces.INTERFACE_SPI) != 0)
             {
                 return enum_Interfaces.INTERFACE_SPI;
             }
-            if ((this.programmerCaps[4] & 0x20) != 0)
+            if ((this.programmerCaps[4] & (int) enum_Interfaces.INTERFACE_RX8) != 0)
             {
                 return enum_Interfaces.INTERFACE_RX8;
             }
@@ -495,19 +495,19 @@ namespace USBtoI2C
             {
                 return source;
             }
-            if ((this.programmerCaps[5] & 1) != 0)
+            if ((this.programmerCaps[5] & (int) enum_Voltages.VOLTAGE_U5_0) != 0)
             {
                 return enum_Voltages.VOLTAGE_U5_0;
             }
-            if ((this.programmerCaps[5] & 2) != 0)
+            if ((this.programmerCaps[5] & (int) enum_Voltages.VOLTAGE_U3_3) != 0)
             {
                 return enum_Voltages.VOLTAGE_U3_3;
             }
-            if ((this.programmerCaps[5] & 4) != 0)
+            if ((this.programmerCaps[5] & (int) enum_Voltages.VOLTAGE_U2_5) != 0)
             {
                 return enum_Voltages.VOLTAGE_U2_5;
             }
-            if ((this.programmerCaps[5] & 8) != 0)
+            if ((this.programmerCaps[5] & (int) enum_Voltages.VOLTAGE_U1_8) != 0)
             {
                 return enum_Voltages.VOLTAGE_U1_8;
             }

@@ -44,62 +44,62 @@ namespace USBtoI2C
             toolTip.SetToolTip(buttonConnect, sTip);
 
             // разрешение управляющих элементов
-            bool Enabled = (guiStatusNow.Connection == 0) && (guiStatusNow.Busy == Busy.IDLE);
+            bool Enabled = (guiStatusNow.Connection == Connection.CONNECTED) && (guiStatusNow.Busy == Busy.IDLE);
             buttonRepeat.Enabled = Enabled;
             sendRepeatToolStripMenuItem.Enabled = Enabled;
 
-            Enabled = (guiStatusNow.Connection == 0) && (guiStatusNow.Busy == Busy.BUSY);
+            Enabled = (guiStatusNow.Connection == Connection.CONNECTED) && (guiStatusNow.Busy == Busy.BUSY);
             buttonStop.Enabled = Enabled;
             stopToolStripMenuItem.Enabled = Enabled;
 
-            Enabled = (guiStatusNow.Connection == 0) && ((guiStatusNow.protocol == enum_Interfaces.I2C)
+            Enabled = (guiStatusNow.Connection == Connection.CONNECTED) && ((guiStatusNow.protocol == enum_Interfaces.I2C)
                     || (guiStatusNow.protocol == enum_Interfaces.SPI));
 
             buttonReset.Enabled = Enabled;
             resetToolStripMenuItem.Enabled = Enabled;
 
-            Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == 0)
+            Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED)
                 && (guiStatusNow.protocol == enum_Interfaces.I2C);
             buttonList.Enabled = Enabled;
             listToolStripMenuItem.Enabled = Enabled;
 
-            Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == 0) && ((guiStatusNow.protocol == enum_Interfaces.I2C)
+            Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED) && ((guiStatusNow.protocol == enum_Interfaces.I2C)
                 || (guiStatusNow.protocol == enum_Interfaces.SPI));
             buttonSend.Enabled = Enabled;
             sendToolStripMenuItem.Enabled = Enabled;
             buttonToFile.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED);
             buttonFName.Enabled = guiStatusNow.Busy == Busy.IDLE;
-            checkBoxSendAllStrings.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == 0)
+            checkBoxSendAllStrings.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED)
                 && ((guiStatusNow.protocol == enum_Interfaces.I2C) || (guiStatusNow.protocol == enum_Interfaces.SPI));
 
-            numericUpDownRepeatCount.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == 0)
+            numericUpDownRepeatCount.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED)
                 && ((guiStatusNow.protocol == enum_Interfaces.I2C) || (guiStatusNow.protocol == enum_Interfaces.SPI));
 
-            numericUpDownScanPeriod.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == 0)
+            numericUpDownScanPeriod.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED)
                 && ((guiStatusNow.protocol == enum_Interfaces.I2C) || (guiStatusNow.protocol == enum_Interfaces.SPI));
 
-            labelRepeatCount.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == 0)
+            labelRepeatCount.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED)
                 && ((guiStatusNow.protocol == enum_Interfaces.I2C) || (guiStatusNow.protocol == enum_Interfaces.SPI));
 
-            labelScanPeriod.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == 0)
+            labelScanPeriod.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED)
                 && ((guiStatusNow.protocol == enum_Interfaces.I2C) || (guiStatusNow.protocol == enum_Interfaces.SPI));
             listBoxBridges.Enabled = guiStatusNow.Busy == Busy.IDLE;
             buttonConnect.Enabled = guiStatusNow.Busy == Busy.IDLE;
             buttonToggle.Enabled = (guiStatusNow.Busy == Busy.IDLE) & ((programmerCaps[1] & 1) != 0) && (guiStatusNow.Connection == Connection.CONNECTED);
-            groupBoxPower.Enabled = (guiStatusNow.Connection == 0) && (guiStatusNow.Busy == Busy.IDLE);
-            gbProtocol.Enabled = (guiStatusNow.Connection == 0) && (guiStatusNow.Busy == Busy.IDLE);
-            radioButton5V.Enabled = ((programmerCaps[5] & 1) != 0);
-            radioButton33V.Enabled = ((programmerCaps[5] & 2) != 0);
-            radioButton25V.Enabled = ((programmerCaps[5] & 4) != 0);
-            radioButton18V.Enabled = ((programmerCaps[5] & 8) != 0);
-            rbI2C.Enabled = ((programmerCaps[4] & 4) != 0);
-            rbSPI.Enabled = ((programmerCaps[4] & 16) != 0);
-            rbRX8.Enabled = ((programmerCaps[4] & 32) != 0);
-            ProtocolConfigForm.EnableSPITab((guiStatusNow.Connection == 0) && (guiStatusNow.protocol == enum_Interfaces.SPI));
-            ProtocolConfigForm.EnableI2CTab((guiStatusNow.Connection == 0) && (guiStatusNow.protocol == enum_Interfaces.I2C));
-            ProtocolConfigForm.EnableRX8Tab((guiStatusNow.Connection == 0) && (guiStatusNow.protocol == enum_Interfaces.RX8));
+            groupBoxPower.Enabled = (guiStatusNow.Connection == Connection.CONNECTED) && (guiStatusNow.Busy == Busy.IDLE);
+            gbProtocol.Enabled = (guiStatusNow.Connection == Connection.CONNECTED) && (guiStatusNow.Busy == Busy.IDLE);
+            radioButton5V.Enabled = ((programmerCaps[5] & (int)enum_Voltages.V5000) != 0);
+            radioButton33V.Enabled = ((programmerCaps[5] & (int)enum_Voltages.V3300) != 0);
+            radioButton25V.Enabled = ((programmerCaps[5] & (int)enum_Voltages.V2500) != 0);
+            radioButton18V.Enabled = ((programmerCaps[5] & (int)enum_Voltages.V1800) != 0);
+            rbI2C.Enabled = ((programmerCaps[4] & (int)enum_Interfaces.I2C) != 0);
+            rbSPI.Enabled = ((programmerCaps[4] & (int)enum_Interfaces.SPI) != 0);
+            rbRX8.Enabled = ((programmerCaps[4] & (int)enum_Interfaces.RX8) != 0);
+            ProtocolConfigForm.EnableSPITab((guiStatusNow.Connection == Connection.CONNECTED) && (guiStatusNow.protocol == enum_Interfaces.SPI));
+            ProtocolConfigForm.EnableI2CTab((guiStatusNow.Connection == Connection.CONNECTED) && (guiStatusNow.protocol == enum_Interfaces.I2C));
+            ProtocolConfigForm.EnableRX8Tab((guiStatusNow.Connection == Connection.CONNECTED) && (guiStatusNow.protocol == enum_Interfaces.RX8));
 
-            Enabled = (guiStatusNow.Connection == 0) && (guiStatusNow.protocol == enum_Interfaces.RX8) && PortLibrary.Port.IsCOMPort(guiStatusNow.PortName);
+            Enabled = (guiStatusNow.Connection == Connection.CONNECTED) && (guiStatusNow.protocol == enum_Interfaces.RX8) && PortLibrary.Port.IsCOMPort(guiStatusNow.PortName);
             ProtocolConfigForm.EnableDataBits(Enabled);
             ProtocolConfigForm.EnableParityType(Enabled);
             ProtocolConfigForm.EnableStopBit(Enabled);
@@ -108,10 +108,10 @@ namespace USBtoI2C
             ProtocolConfigForm.VisibleDVKProg1Pins(IsDVKProg1());
             ProtocolConfigForm.EnableClockSpeed(3, IsMiniProg3() || IsTTBridge() || IsDVKProg1() || IsKitProg1MHz());
 
-            if ((guiStatusNow.Connection != 0) && ProtocolConfigForm.Created)
+            if ((guiStatusNow.Connection != Connection.CONNECTED) && ProtocolConfigForm.Created)
                 ProtocolConfigForm.Close();
 
-            if ((guiStatusNow.Connection != 0) && I2CBootLoaderForm.Created)
+            if ((guiStatusNow.Connection != Connection.CONNECTED) && I2CBootLoaderForm.Created)
                 I2CBootLoaderForm.Close();
 
             openI2CBLFileToolStripMenuItem.Enabled = guiStatusNow.Busy == Busy.IDLE;
@@ -135,7 +135,7 @@ namespace USBtoI2C
 
             copyWaveformToolStripMenuItem.Enabled = guiStatusNow.Busy == Busy.IDLE;
 
-            i2CBootLoaderToolStripMenuItem.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == 0)
+            i2CBootLoaderToolStripMenuItem.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED)
                 && (guiStatusNow.protocol == enum_Interfaces.I2C);
 
             bProtocolConfig.Enabled = (guiStatusNow.Busy == Busy.IDLE) && (guiStatusNow.Connection == Connection.CONNECTED);
