@@ -7,7 +7,7 @@ using Xunit;
 namespace USBtoI2C.Tests
 {
     /// <summary>
-    /// The first-commit converters and the variable store: DLD2IICConverter (.dld to I2C script),
+    /// The converters and the variable store: DLD2IICConverter (.dld to I2C script),
     /// MailboxImport (.mbm XML to variables and script) and ConfigData (index tables, values).
     /// </summary>
     public class ConversionTests : IDisposable
